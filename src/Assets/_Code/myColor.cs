@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class myColor {
+
+	const float multiple = 0.0039f;
+
+	public static Color GetColor(int r, int g, int b, int a = 255)
+	{
+		Color colorResult = new Color (r * multiple, g * multiple, b * multiple, a * multiple);
+		return colorResult;
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class StartRandomRotate : MonoBehaviour 
+{
+	public Transform modelTrans;
+
+	void OnEnable()
+	{
+		if (modelTrans)
+			modelTrans.rotation = Quaternion.Euler (0, 0, Random.Range (0f, 360f));
+	}
+}
