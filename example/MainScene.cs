@@ -95,8 +95,8 @@ public static partial class MainScene
         poolRoot.AddComponent<ObjectPoolManager>();
 
         Planet planet = BuildPlanet(canvas.transform);
-        //TMP BuildTurrets(planet, poolRoot.transform);
-        //TMP BuildEnemies(poolRoot.transform);
+        BuildTurrets(planet, poolRoot.transform);
+        BuildEnemies(poolRoot.transform);
         BuildRoundUi(ui, gm, canvas.transform);
         BuildCustomize(ui, planet, camera, canvas.transform);
         BuildWallBox(gm);
@@ -252,6 +252,7 @@ public static partial class MainScene
             check.iconObj = check.myIconImg.gameObject;
             check.lockObj = Kit.Ui("Lock", button.transform);
         }
+        BuildStore(screen.transform);
         screen.SetActive(false);
 
         GameObject preview = Kit.Ui("Preview", canvas);
@@ -259,6 +260,48 @@ public static partial class MainScene
         ui.previewManager = preview.AddComponent<PreviewManager>();
         ui.previewManager.turretList = new List<PlanetObject>();
         preview.SetActive(false);
+    }
+
+    static readonly Dictionary<string, string[]> PackageRows = new Dictionary<string, string[]>
+    {
+        { "Level2", new[] { "missile", "multiMissile", "freezer", "drill", "venus", "explosion", "damaging", "EMP", "gravity" } },
+        { "Level3", new[] { "ghostwave", "energyLaser", "shockwave" } },
+        { "Level2_5", new[] { "mine", "flameThrower", "podLaser" } },
+    };
+
+    /// <summary>The app store screen: a Get/upgrade helper per turret, the three packages and the red pack popup.</summary>
+    static void BuildStore(Transform screen)
+    {
+        GameObject store = Kit.Ui("Store", screen);
+        foreach (ETURRET turret in Turrets)
+        {
+            InAppBuyHelper helper = Kit.Ui("Buy" + turret, store.transform).AddComponent<InAppBuyHelper>();
+            helper.myTurretType = turret;
+            helper.isUpgrade = true;
+            Kit.Set(helper, "levelText", Kit.Label("Level", helper.transform));
+        }
+        foreach (KeyValuePair<string, string[]> package in PackageRows)
+        {
+            InAppBuyHelper helper = Kit.Ui("Package" + package.Key, store.transform).AddComponent<InAppBuyHelper>();
+            Kit.Set(helper, "is" + package.Key + "Package", true);
+            Rows(helper, package.Value);
+        }
+        RedPackHotTimePopup redPack = Kit.Ui("RedPackHotTimePopup", store.transform).AddComponent<RedPackHotTimePopup>();
+        Rows(redPack, PackageRows["Level2_5"]);
+        Kit.Set(redPack, "endTime", Kit.Label("EndTime", redPack.transform));
+    }
+
+    /// <summary>Each package row: its level and next level texts, its upgrade and get objects.</summary>
+    static void Rows(MonoBehaviour helper, string[] rows)
+    {
+        foreach (string row in rows)
+        {
+            GameObject go = Kit.Ui(row, helper.transform);
+            Kit.Set(helper, row + "LevelText", Kit.Label("Level", go.transform));
+            Kit.Set(helper, row + "NextText", Kit.Label("Next", go.transform));
+            Kit.Set(helper, row + "Upgrade", Kit.Ui("Upgrade", go.transform));
+            Kit.Set(helper, row + "Get", Kit.Ui("Get", go.transform));
+        }
     }
 
     static void BuildWallBox(GameManager gm)

@@ -44,6 +44,14 @@ public static class Program
             game.PlayRound();
         }
         game.ShowCustomize();
+        for (int i = 0; i < commands.Count; i++)
+        {
+            if (!game.Do(commands, ref i))
+            {
+                Console.WriteLine("unknown command: " + commands[i]);
+                return 1;
+            }
+        }
         Engine.Quit();
         return 0;
     }
@@ -104,7 +112,7 @@ public class Session
         if (ui.resultObj.activeSelf)
         {
             output.WriteLine("result: " + ui.resultTitleText.text + " | score " + ui.resultScoreText.text + " (" + ui.resultScoreRankText.text
-                + ") | wave " + ui.resultWaveText.text + " (" + ui.resultWaveRankText.text + ")");
+                + ") | wave " + ui.resultWaveText.text + " (" + ui.resultWaveRankText.text + ") | " + RoundLine());
         }
         else
         {
@@ -116,6 +124,165 @@ public class Session
     {
         return "time " + UIManager.Instance.mainGameTimeText.text + " | score " + (int)Info.score + " | coins " + Info.targetCoin
             + " | planet HP " + GameManager.Instance.myPlanet.myHpText.text;
+    }
+
+    /// <summary>Runs the command at commands[i] (and its arguments); false when it is not one.</summary>
+    public bool Do(List<string> commands, ref int i)
+    {
+        switch (commands[i])
+        {
+            case "buy":
+                Buy(Turret(commands[++i]), false);
+                return true;
+            case "upgrade":
+                Buy(Turret(commands[++i]), true);
+                return true;
+            case "package":
+                Package(commands[++i]);
+                return true;
+            case "place":
+                Place(Turret(commands[i + 1]), int.Parse(commands[i + 2]));
+                i += 2;
+                return true;
+            case "remove":
+                Remove(int.Parse(commands[++i]));
+                return true;
+            case "play":
+            case "infinity":
+                Play(commands[i] == "play" ? UIManager.Instance.normalPlayButton : UIManager.Instance.infinityPlayButton);
+                return true;
+            case "back":
+                Press(UIManager.Instance.resultObj.transform.Find("BackButton").GetComponent<UnityEngine.UI.Button>());
+                ShowCustomize();
+                return true;
+            default:
+                return false;
+        }
+    }
+
+    static ETURRET Turret(string name)
+    {
+        return (ETURRET)Enum.Parse(typeof(ETURRET), name, true);
+    }
+
+    static T Find<T>(Func<T, bool> match) where T : Component
+    {
+        foreach (T c in UIManager.Instance.GetComponentsInChildren<T>(true))
+        {
+            if (match(c))
+            {
+                return c;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>Presses a turret's Get (or upgrade) button in the store and prints the store's answer.</summary>
+    public void Buy(ETURRET turret, bool upgrade)
+    {
+        InAppBuyHelper helper = Find<InAppBuyHelper>(h => h.isUpgrade && h.myTurretType == turret);
+        int level = Info.GetMyTurretLevel(turret);
+        bool had = Info.GetMyTurretHave(turret);
+        if (upgrade)
+        {
+            helper.UpgradeTurret();
+        }
+        else
+        {
+            helper.GetTurret();
+        }
+        bool paid = upgrade ? Info.GetMyTurretLevel(turret) != level : Info.GetMyTurretHave(turret) != had;
+        output.WriteLine((upgrade ? "upgrade " : "buy ") + turret + ": " + (paid ? "paid" : "not paid, nothing granted")
+            + " | owned " + Info.GetMyTurretHave(turret) + " | level " + Info.GetMyTurretLevel(turret));
+    }
+
+    void Package(string name)
+    {
+        InAppBuyHelper helper = Find<InAppBuyHelper>(h => h.name == "PackageLevel" + name);
+        string before = Texts(helper);
+        typeof(InAppBuyHelper).GetMethod("BuyPackageLevel" + name).Invoke(helper, null);
+        output.WriteLine("package " + name + ": " + (Texts(helper) != before ? "paid" : "not paid, nothing granted") + " | " + Texts(helper));
+    }
+
+    /// <summary>The package's rows as the screen shows them: "Get" or "Lv. n > Lv. n+5".</summary>
+    static string Texts(InAppBuyHelper helper)
+    {
+        var rows = new List<string>();
+        foreach (Transform row in helper.transform)
+        {
+            bool get = row.Find("Get").gameObject.activeSelf;
+            rows.Add(row.name + " " + (get ? "Get" : row.Find("Level").GetComponent<UnityEngine.UI.Text>().text + " > " + row.Find("Next").GetComponent<UnityEngine.UI.Text>().text));
+        }
+        return string.Join(", ", rows);
+    }
+
+    public static void Press(UnityEngine.UI.Button button)
+    {
+        button.OnPointerClick(new PointerEventData(null));
+        Engine.Step(Program.Frame);
+    }
+
+    /// <summary>A finger: down at from, moved over some frames to to, slowing as it settles, lifted there (screen points).</summary>
+    static void Drag(Vector2 from, Vector2 to)
+    {
+        const int steps = 12;
+        for (int k = 0; k <= steps + 1; k++)
+        {
+            TouchPhase phase = k == 0 ? TouchPhase.Began : k > steps ? TouchPhase.Ended : TouchPhase.Moved;
+            float t = 1f - Mathf.Min(k, steps) / (float)steps;
+            Input.SetTouches(new Touch { position = Vector2.Lerp(from, to, 1f - t * t), phase = phase });
+            Engine.Step(Program.Frame);
+        }
+        Input.SetTouches();
+        Engine.Step(Program.Frame);
+    }
+
+    static Vector2 SlotPoint(int slot)
+    {
+        return Camera.main.WorldToScreenPoint(GameObject.Find("_" + slot + "cannonPos").transform.position);
+    }
+
+    /// <summary>Drags a turret's button from the customize list onto a slot of the planet.</summary>
+    public void Place(ETURRET turret, int slot)
+    {
+        CustomizeBtnCheck button = Find<CustomizeBtnCheck>(b => b.myTurretType == turret);
+        Vector2 from = new Vector2(Screen.width / 2f, Screen.height * 0.1f);
+        button.OnPointerDown(new PointerEventData(null) { position = from });
+        if (!button.isCanDragDrop)
+        {
+            output.WriteLine("place " + turret + ": can't be dragged (" + (Info.GetMyTurretHave(turret) ? "already on the planet" : "not owned") + ")");
+            return;
+        }
+        Drag(from, SlotPoint(slot));
+        output.WriteLine("place " + turret + " " + slot + ": slot holds " + Info.myData.turrets[slot]);
+        ShowCustomize();
+    }
+
+    /// <summary>Touches the turret on a slot and drags it off the planet.</summary>
+    public void Remove(int slot)
+    {
+        ETURRET turret = Info.myData.turrets[slot];
+        PlanetObject placed = GameManager.Instance.myPlanet.planetList[slot];
+        if (placed == null)
+        {
+            output.WriteLine("remove " + slot + ": no turret there");
+            return;
+        }
+        Drag(Camera.main.WorldToScreenPoint(placed.customizeCheck.position), new Vector2(Screen.width / 2f, Screen.height * 0.1f));
+        output.WriteLine("remove " + slot + ": " + turret + (Info.myData.turrets[slot] == ETURRET.NONE ? " taken off" : " still there"));
+        ShowCustomize();
+    }
+
+    public void Play(UnityEngine.UI.Button button)
+    {
+        if (!button.interactable)
+        {
+            output.WriteLine("play: locked (no turret on the planet)");
+            return;
+        }
+        Press(button);
+        output.WriteLine("round: " + GameManager.Instance.gameMode + " | turrets " + string.Join(",", Info.myData.turrets));
+        PlayRound();
     }
 
     public void ShowCustomize()

@@ -22,10 +22,19 @@ public static class TestGame
         IronSource.Reset();
         Percent.CrossPromotion.Reset();
         GooglePlayGames.PlayGamesPlatform.Reset();
+        Billing.Store.Reset();
         Application.persistentDataPath = data ?? NewData();
         UnityEngine.Random.InitState(seed);
         Program.Start();
         return Application.persistentDataPath;
+    }
+
+    /// <summary>A player past the first-play intro, on the customize screen.</summary>
+    public static void StartReturning(int seed = 1)
+    {
+        Start(null, seed);
+        PlayerInfo.Instance.FirstPlayOver();
+        Restart();
     }
 
     /// <summary>The application quits and starts again on the same save.</summary>

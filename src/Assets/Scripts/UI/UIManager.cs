@@ -1,3 +1,4 @@
+using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -241,21 +242,91 @@ public class UIManager : MonoBehaviour
 
     public void InAppBuyTurret(ETURRET turretType)
     {
+        Billing.Store.Purchase("turret_" + turretType.ToString().ToLower(), (id, paid) =>
+        {
+            if (paid)
+            {
+                PlayerInfo.Instance.BuyTurret(turretType);
+                AfterPurchase();
+            }
+        });
     }
 
     public void InAppUpgradeTurret(ETURRET turretType)
     {
+        Billing.Store.Purchase("upgrade_" + turretType.ToString().ToLower(), (id, paid) =>
+        {
+            if (paid)
+            {
+                LevelUp5(turretType);
+                AfterPurchase();
+            }
+        });
     }
 
     public void InAppBuyPackageLevel2()
     {
+        BuyPackage("package_level2", ETURRET.GUIDED_SINGLE, ETURRET.GUIDED_MULTIPLE, ETURRET.ICEROAD, ETURRET.DRILL, ETURRET.FLYTRAP,
+            ETURRET.AIREXPLOSION, ETURRET.AIRDOT, ETURRET.CROWDCONTROL, ETURRET.GRAVITY);
     }
 
     public void InAppBuyPackageLevel3()
     {
+        BuyPackage("package_level3", ETURRET.PASS, ETURRET.SMITE, ETURRET.AIRBOMB);
     }
 
     public void InAppBuyPackageLevel2_5()
     {
+        BuyPackage("package_level2_5", ETURRET.MINE, ETURRET.FLAMETHROWER, ETURRET.ROTATELASER);
+    }
+
+    // 패키지: 없는 터렛은 얻고, 있는 터렛은 레벨 +5 (InAppBuyHelper.Refresh 가 보여주는 대로)
+    private void BuyPackage(string productId, params ETURRET[] turrets)
+    {
+        Billing.Store.Purchase(productId, (id, paid) =>
+        {
+            if (!paid)
+            {
+                return;
+            }
+            foreach (ETURRET turret in turrets)
+            {
+                if (PlayerInfo.Instance.GetMyTurretHave(turret))
+                {
+                    LevelUp5(turret);
+                }
+                else
+                {
+                    PlayerInfo.Instance.BuyTurret(turret);
+                }
+            }
+            if (productId == "package_level2_5")
+            {
+                PlayerInfo.Instance.redPackBought = true;
+                ObscuredPrefs.SetBool("Bought", true);
+            }
+            AfterPurchase();
+        });
+    }
+
+    private void LevelUp5(ETURRET turretType)
+    {
+        for (int i = 0; i < 5; i++)
+        {
+            PlayerInfo.Instance.LevelUp(turretType);
+        }
+    }
+
+    private void AfterPurchase()
+    {
+        PlayerInfo.Instance.SaveData();
+        foreach (InAppBuyHelper helper in GetComponentsInChildren<InAppBuyHelper>())
+        {
+            helper.Refresh();
+        }
+        foreach (ScrollObject scroll in GetComponentsInChildren<ScrollObject>())
+        {
+            scroll.RefreshCanDragDrop();
+        }
     }
 }
