@@ -84,7 +84,7 @@ public static partial class MainScene
         cam.tag = "MainCamera";
         cam.transform.position = new Vector3(0f, 0f, -10f);
         Camera camera = cam.AddComponent<Camera>();
-        camera.orthographicSize = 6f;
+        camera.orthographicSize = 10f;
 
         GameObject canvas = Kit.Ui("Canvas", null);
         ((RectTransform)canvas.transform).sizeDelta = new Vector2(1242f, 2208f);

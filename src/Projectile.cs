@@ -37,7 +37,7 @@ public class Projectile : MonoBehaviour
     {
         while (true)
         {
-            transform.Translate(fireDir * speedPerSec * Time.deltaTime);
+            transform.Translate(fireDir * speedPerSec * Time.deltaTime, Space.World);
             yield return null;
         }
     }

@@ -24,15 +24,13 @@ namespace UnityEngine.SocialPlatforms
 
     public class LocalUser : ILocalUser
     {
-        // Host side: whether sign-in succeeds, and who signs in.
-        public bool SignInAllowed = true;
-        public string userName { get; set; } = "Player";
-        public string id { get; set; } = "local-player";
+        public string userName { get; } = "Player";
+        public string id { get; } = "local-player";
         public bool authenticated { get; private set; }
 
         public void Authenticate(Action<bool> callback)
         {
-            authenticated = SignInAllowed;
+            authenticated = true;
             callback?.Invoke(authenticated);
         }
     }
@@ -45,8 +43,6 @@ namespace UnityEngine.SocialPlatforms
         public LocalUser User => user;
         public readonly Dictionary<string, long> BestScores = new Dictionary<string, long>();
         public readonly Dictionary<string, double> Progress = new Dictionary<string, double>();
-        // Host side: boards where the smaller score is the better one (times).
-        public readonly HashSet<string> LowerIsBetter = new HashSet<string>();
         public int AchievementsUIShown { get; private set; }
         public int LeaderboardUIShown { get; private set; }
 
@@ -57,8 +53,7 @@ namespace UnityEngine.SocialPlatforms
                 callback?.Invoke(false);
                 return;
             }
-            bool lower = LowerIsBetter.Contains(board);
-            if (!BestScores.TryGetValue(board, out long best) || (lower ? score < best : score > best))
+            if (!BestScores.TryGetValue(board, out long best) || score > best)
             {
                 BestScores[board] = score;
             }

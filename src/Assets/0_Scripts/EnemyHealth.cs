@@ -225,7 +225,7 @@ public class EnemyHealth : MonoBehaviour
         }
         else if( col.CompareTag("Planet") && enemy.myEnemyType != EENEMYTYPE.UNIQUEBOSS)
         {
-            if(enemy.myEnemyType != EENEMYTYPE.TYPE_01)
+            if(enemy.myEnemyType != EENEMYTYPE.TYPE_BOSS)
 			Die(false);
         }
     }
