@@ -99,7 +99,14 @@ public static partial class MainScene
         BuildEnemies(poolRoot.transform);
         BuildRoundUi(ui, gm, canvas.transform);
         BuildCustomize(ui, planet, camera, canvas.transform);
+        BuildPreview(ui, planet, canvas.transform, poolRoot.transform.Find("Enemy").GetComponent<EZObjectPools.EZObjectPool>().Template);
         BuildWallBox(gm);
+        BuildBackground();
+        GameObject coinEffect = Kit.Prefab("CoinEffect");
+        Kit.Sprite(coinEffect, 40);
+        Kit.Anim(coinEffect, "CoinEffect");
+        coinEffect.AddComponent<CoinEffect>();
+        gm.coinEffectSrc = coinEffect;
 
         gm.myPlanet = planet;
         Kit.Set(gm, "mainCameraTrans", cam.transform);
@@ -166,6 +173,8 @@ public static partial class MainScene
 
         ui.bloodScreenObj = Overlay("BloodScreen", canvas, 0.3f);
         ui.warningObj = Overlay("WARNING", canvas, 2f);
+        ui.warningObj.AddComponent<CanvasGroup>();
+        ui.warningObj.AddComponent<BlinkAlphaCanvas>();
         ui.touchBlockObj = Kit.Ui("TouchBlock", canvas);
         ui.touchBlockObj.SetActive(false);
 
@@ -255,11 +264,57 @@ public static partial class MainScene
         BuildStore(screen.transform);
         screen.SetActive(false);
 
-        GameObject preview = Kit.Ui("Preview", canvas);
-        ui.previewPanel = preview;
-        ui.previewManager = preview.AddComponent<PreviewManager>();
-        ui.previewManager.turretList = new List<PlanetObject>();
+        GameObject coins = Kit.Ui("Coin", screen.transform);
+        Kit.Label("Text", coins.transform);
+        coins.AddComponent<Coin>();
+        GameObject info = Kit.Ui("PlanetInfo", screen.transform);
+        ui.planetInfoUI = info.AddComponent<PlanetInfoUI>();
+        Kit.Set(ui.planetInfoUI, "levelText", Kit.Label("Level", info.transform));
+        Kit.Set(ui.planetInfoUI, "subText", Kit.Label("MaxHp", info.transform));
+        ui.tutorialObj.AddComponent<Outline>();
+        ui.tutorialObj.AddComponent<BlinkColorText>().targetColor = new Color(1f, 1f, 1f, 0.3f);
+        dragImage.gameObject.AddComponent<BlinkColorImage>().targetColor = new Color(1f, 1f, 1f, 0.5f);
+        target.AddComponent<BlinkColorSprite>().targetColor = new Color(1f, 1f, 1f, 0.5f);
+        GameObject redPack = Kit.Ui("RedPackHotTimeIcon", screen.transform);
+        RedPackHotTimeIcon icon = redPack.AddComponent<RedPackHotTimeIcon>();
+        Kit.Set(icon, "endTime", Kit.Label("EndTime", redPack.transform));
+        Kit.Set(icon, "iconTrans", Kit.Ui("Icon", redPack.transform).transform);
+        Kit.Set(icon, "iconOutTrans", Kit.Ui("IconOut", redPack.transform).transform);
+    }
+
+    /// <summary>The preview panel: one turret of each kind under its weapon point, firing at a preview enemy above it.</summary>
+    static void BuildPreview(UIManager ui, Planet planet, Transform canvas, GameObject enemy)
+    {
+        GameObject preview = Kit.Node("Preview", canvas, 0f, -6f);
+        PreviewManager manager = preview.AddComponent<PreviewManager>();
+        manager.weaponTrans = Kit.Node("WeaponTrans", preview.transform, 0f, -2f).transform;
+        manager.weaponTrans.localScale = Vector3.one * 3f;
+        manager.turretList = new List<PlanetObject>();
+        foreach (ETURRET turret in Turrets)
+        {
+            manager.turretList.Add(GameObject.Instantiate(TurretSource(planet, turret), manager.weaponTrans).GetComponent<PlanetObject>());
+        }
+        manager.previewEnemy = GameObject.Instantiate(enemy, Kit.Node("EnemyPos", preview.transform, 0f, 2f).transform).GetComponent<Enemy>();
+        manager.previewEnemy.GetComponent<EnemyHealth>().isPreview = true;
+        manager.previewInfoBeforeText = Kit.Label("InfoBefore", preview.transform);
+        manager.previewInfoText = Kit.Label("Info", preview.transform);
+        manager.levelText = Kit.Label("Level", preview.transform);
         preview.SetActive(false);
+        ui.previewPanel = preview;
+        ui.previewManager = manager;
+    }
+
+    /// <summary>The planet's prefab for a turret kind (the *Src field whose turret is of that kind).</summary>
+    static GameObject TurretSource(Planet planet, ETURRET turret)
+    {
+        foreach (System.Reflection.FieldInfo f in typeof(Planet).GetFields())
+        {
+            if (f.GetValue(planet) is GameObject src && src.GetComponent<PlanetObject>()?.myTurretType == turret)
+            {
+                return src;
+            }
+        }
+        return null;
     }
 
     static readonly Dictionary<string, string[]> PackageRows = new Dictionary<string, string[]>
@@ -301,6 +356,19 @@ public static partial class MainScene
             Kit.Set(helper, row + "NextText", Kit.Label("Next", go.transform));
             Kit.Set(helper, row + "Upgrade", Kit.Ui("Upgrade", go.transform));
             Kit.Set(helper, row + "Get", Kit.Ui("Get", go.transform));
+        }
+    }
+
+    static void BuildBackground()
+    {
+        GameObject background = Kit.Node("BackGround");
+        BackGroundLoop loop = background.AddComponent<BackGroundLoop>();
+        loop.obj01 = Kit.Node("BG01", background.transform).transform;
+        loop.obj02 = Kit.Node("BG02", background.transform).transform;
+        loop.obj03 = Kit.Node("BG03", background.transform).transform;
+        foreach (Transform t in background.transform)
+        {
+            Kit.Sprite(t.gameObject, -10);
         }
     }
 

@@ -85,7 +85,8 @@ public class Session
     public void ShowStart()
     {
         output.WriteLine("scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name
-            + " | coins " + Info.myData.coin + " | planet level " + Info.myData.planet_Level
+            + " | coins " + Info.myData.coin + " | planet level " + Info.myData.planet_Level + " | moon " + Info.myData.moon_IsHave
+            + " | sound " + (Info.myData.isSoundOn ? "on" : "off") + " | music " + (Info.myData.isMusicOn ? "on" : "off")
             + " | signed in " + Social.localUser.authenticated);
         if (UIManager.Instance.firstPlayObj.activeSelf)
         {
@@ -150,6 +151,27 @@ public class Session
             case "play":
             case "infinity":
                 Play(commands[i] == "play" ? UIManager.Instance.normalPlayButton : UIManager.Instance.infinityPlayButton);
+                return true;
+            case "preview":
+                Preview(Turret(commands[++i]));
+                return true;
+            case "pause":
+                Pause();
+                return true;
+            case "auto":
+                Auto();
+                return true;
+            case "sound":
+            case "music":
+                Switch(commands[i], commands[++i] == "on");
+                return true;
+            case "levelup":
+                LevelUp(commands[++i]);
+                return true;
+            case "buymoon":
+                Info.BuyMoon();
+                GameManager.Instance.myPlanet.RefreshMoon();
+                output.WriteLine("moon: owned " + Info.myData.moon_IsHave + " | damage " + GameManager.Instance.myPlanet.myMoon.attack.damage);
                 return true;
             case "back":
                 Press(UIManager.Instance.resultObj.transform.Find("BackButton").GetComponent<UnityEngine.UI.Button>());
@@ -285,6 +307,91 @@ public class Session
         PlayRound();
     }
 
+    /// <summary>Opens the preview of a turret, lets it fire for two seconds and prints the panel's texts.</summary>
+    public void Preview(ETURRET turret)
+    {
+        PreviewManager preview = UIManager.Instance.previewManager;
+        preview.OnTurret(turret);
+        int hits = 0;
+        Engine.Run(2f, Program.Frame, () =>
+        {
+            hits += ObjectPoolManager.Instance.objectPoolTable["DamageText"].GetComponentsInChildren<DamageText>().Length;
+            return false;
+        });
+        output.WriteLine("preview " + turret + ": " + preview.levelText.text + " | " + preview.previewInfoBeforeText.text + " "
+            + preview.previewInfoText.text + " | damage texts on the preview enemy " + (hits > 0 ? "shown" : "none"));
+    }
+
+    /// <summary>Presses the pause button, waits two seconds of real time, presses it again.</summary>
+    void Pause()
+    {
+        UnityEngine.UI.Button pause = UIManager.Instance.mainGameTrans.Find("PauseButton").GetComponent<UnityEngine.UI.Button>();
+        Press(pause);
+        string before = UIManager.Instance.mainGameTimeText.text;
+        Frames(2f);
+        output.WriteLine("pause: time " + before + " -> " + UIManager.Instance.mainGameTimeText.text + " while paused");
+        Press(pause);
+        Frames(1f);
+        output.WriteLine("resume: time " + UIManager.Instance.mainGameTimeText.text);
+    }
+
+    /// <summary>Holds the auto button (x4) for a second of real time, then lets go.</summary>
+    void Auto()
+    {
+        AutoButton auto = UIManager.Instance.mainGameTrans.GetComponentInChildren<AutoButton>();
+        float start = GameManager.Instance.nowGameTime;
+        auto.OnPointerDown(new PointerEventData(null));
+        Frames(1f);
+        output.WriteLine("auto held 1 s: game time +" + (GameManager.Instance.nowGameTime - start).ToString("0.0") + " s (x" + Time.timeScale + ")");
+        auto.OnPointerUp(new PointerEventData(null));
+        output.WriteLine("auto released: x" + Time.timeScale);
+    }
+
+    static void Frames(float realSeconds)
+    {
+        for (float t = 0f; t < realSeconds; t += Program.Frame)
+        {
+            Engine.Step(Program.Frame);
+        }
+    }
+
+    void Switch(string which, bool on)
+    {
+        if (which == "sound")
+        {
+            if (on) Info.SoundOn(); else Info.SoundOff();
+        }
+        else if (on)
+        {
+            Info.MusicOn();
+        }
+        else
+        {
+            Info.MusicOff();
+        }
+        output.WriteLine(which + ": " + (on ? "on" : "off"));
+    }
+
+    void LevelUp(string what)
+    {
+        if (what == "planet")
+        {
+            Info.LevelUpPlanet();
+            output.WriteLine("planet: level " + Info.myData.planet_Level);
+        }
+        else if (what == "moon")
+        {
+            Info.LevelUpMoon();
+            GameManager.Instance.myPlanet.RefreshMoon();
+            output.WriteLine("moon: level " + Info.myData.moon_Level);
+        }
+        else
+        {
+            Info.LevelUp(Turret(what));
+            output.WriteLine(what + ": level " + Info.GetMyTurretLevel(Turret(what)));
+        }
+    }
+
     public void ShowCustomize()
     {
         UIManager ui = UIManager.Instance;
@@ -292,7 +399,9 @@ public class Session
         {
             return;
         }
-        output.WriteLine("customize: turrets " + string.Join(",", Info.myData.turrets)
+        output.WriteLine("customize: " + ui.planetInfoUI.GetComponentInChildren<UnityEngine.UI.Text>().text + " planet, max HP "
+            + GameManager.Instance.myPlanet.planetMaxHp + " | tutorial hint " + (ui.tutorialObj.activeSelf ? "shown" : "off")
+            + " | turrets " + string.Join(",", Info.myData.turrets)
             + " | play " + (ui.normalPlayButton.interactable ? "ready" : "locked (no turret on the planet)")
             + " | coins " + Info.myData.coin);
     }

@@ -37,5 +37,29 @@ public class CustomizeTests
         Assert.Equal(ETURRET.NONE, info.myData.turrets[0]);
         Assert.Equal(1, GameManager.Instance.myPlanet.GetTurretObjectCount());
         Assert.Empty(Engine.Errors);
+
+        TestGame.Restart();
+        Assert.Equal(ETURRET.LASER, PlayerInfo.Instance.myData.turrets[3]);
+        Assert.Equal(1, GameManager.Instance.myPlanet.GetTurretObjectCount());
+    }
+
+    [Fact]
+    public void UnownedIsRefusedAndOneOfAKindHoldsUntilTheUniqueBossDies()
+    {
+        var output = new StringWriter();
+        Owning(ETURRET.LASER);
+        var session = new Session(output, 10f);
+        session.Place(ETURRET.DRILL, 1);
+        session.Place(ETURRET.LASER, 2);
+        session.Place(ETURRET.LASER, 4);
+        Assert.Contains("DRILL: can't be dragged (not owned)", output.ToString());
+        Assert.Equal(ETURRET.NONE, PlayerInfo.Instance.myData.turrets[4]);
+
+        PlayerInfo.Instance.myData.killUniqueBoss = true;
+        PlayerInfo.Instance.SaveData();
+        TestGame.Restart();
+        session.Place(ETURRET.LASER, 4);
+        Assert.Equal(ETURRET.LASER, PlayerInfo.Instance.myData.turrets[4]);
+        Assert.Equal(2, GameManager.Instance.myPlanet.GetTurretObjectCount());
     }
 }

@@ -550,6 +550,10 @@ namespace UnityEngine
                     c.stack.Push(nested);
                     continue;
                 }
+                if (y is WaitUntil wu && Check(wu.predicate))
+                {
+                    continue;
+                }
                 c.wait = y;
                 c.frame = frameCount;
                 if (y is WaitForSeconds ws)

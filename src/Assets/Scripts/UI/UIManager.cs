@@ -16,6 +16,7 @@ public class UIManager : MonoBehaviour
     public GameObject customizeObj;
     public GameObject firstPlayObj;
     public GameObject tutorialObj;
+    public PlanetInfoUI planetInfoUI;
     public Button normalPlayButton;
     public Button infinityPlayButton;
 
@@ -80,6 +81,9 @@ public class UIManager : MonoBehaviour
         customizeObj.SetActive(true);
         tutorialObj.SetActive(PlayerInfo.Instance.showTutorials);
         myPlanet.CustomizeModeOn();
+        myPlanet.RefreshPlanet();
+        planetInfoUI.SetLevel(PlayerInfo.Instance.myData.planet_Level);
+        planetInfoUI.SetSubText((int)myPlanet.planetMaxHp);
         CheckPlayButtonCanPress();
     }
 
@@ -166,6 +170,7 @@ public class UIManager : MonoBehaviour
         }
         customizeObj.SetActive(false);
         myPlanet.CustomizeModeOff();
+        myPlanet.RefreshPlanet();
         resultObj.SetActive(false);
         TouchBlockOff();
         mainGameTrans.DOKill();

@@ -84,6 +84,7 @@ public class GameManager : MonoBehaviour
 
 	public void AddCoinEffect(Vector3 pos)
 	{
+		UnityEngine.Object.Instantiate<GameObject>(this.coinEffectSrc, pos, Quaternion.identity);
 	}
 
 	public void BossEnd()

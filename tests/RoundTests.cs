@@ -1,0 +1,162 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RoundTests
+{
+    static readonly ETURRET[] Eight =
+    {
+        ETURRET.NORMAL_SINGLE, ETURRET.NORMAL_MULTIPLE, ETURRET.LASER, ETURRET.GUIDED_SINGLE,
+        ETURRET.SPLASH, ETURRET.Y, ETURRET.DRILL, ETURRET.GUIDED_MULTIPLE,
+    };
+
+    static void PlayArmed(float seconds)
+    {
+        Session session = CustomizeTests.Owning(Eight);
+        for (int i = 0; i < Eight.Length; i++)
+        {
+            session.Place(Eight[i], i);
+        }
+        new Session(new StringWriter(), seconds).Play(UIManager.Instance.normalPlayButton);
+    }
+
+    static IEnumerable<EnemyHealth> Enemies(string pool = "Enemy")
+    {
+        return ObjectPoolManager.Instance.objectPoolTable[pool].GetComponentsInChildren<EnemyHealth>();
+    }
+
+    [Fact]
+    public void NormalRoundReachesWaveTwoAndEndsWithRanks()
+    {
+        PlayArmed(300f);
+
+        UIManager ui = UIManager.Instance;
+        PlayerInfo info = PlayerInfo.Instance;
+        Assert.True(ui.resultObj.activeSelf);
+        Assert.Equal("GAME OVER", ui.resultTitleText.text);
+        Assert.True(GameManager.Instance.WaveNum >= 2);
+        Assert.True(info.score > 0);
+        Assert.True(info.targetCoin > 700m);
+        Assert.Equal("RANK 1", ui.resultScoreRankText.text);
+        Assert.Equal((int)info.score, info.myData.highScore[0]);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void BackReturnsToCustomizeAndASecondRoundPlays()
+    {
+        PlayArmed(300f);
+        UIManager ui = UIManager.Instance;
+        Session.Press(ui.resultObj.transform.Find("BackButton").GetComponent<UnityEngine.UI.Button>());
+
+        Assert.True(ui.customizeObj.activeSelf);
+        Assert.False(ui.resultObj.activeSelf);
+        Assert.Equal("100/100", GameManager.Instance.myPlanet.myHpText.text);
+        Assert.Empty(Enemies());
+        Assert.Equal(Eight, PlayerInfo.Instance.myData.turrets);
+
+        new Session(new StringWriter(), 5f).Play(ui.normalPlayButton);
+        Assert.True(GameManager.Instance.isGameStart);
+        Assert.Equal(1, (int)GameManager.Instance.WaveNum);
+        Assert.True(PlayerInfo.Instance.score > 0);
+    }
+
+    static int SpawnsIn(float seconds)
+    {
+        var live = new HashSet<EnemyHealth>();
+        int spawns = 0;
+        TestGame.Run(seconds, () =>
+        {
+            var now = new HashSet<EnemyHealth>(Enemies());
+            spawns += now.Count(e => !live.Contains(e));
+            live = now;
+            return false;
+        });
+        return spawns;
+    }
+
+    [Fact]
+    public void SpawnRateAndHpFollowWaveAndMode()
+    {
+        TestGame.Start();
+        TestGame.Run(3f, () => GameManager.Instance.isGameStart);
+        int normal = SpawnsIn(1.5f);
+        Assert.All(Enemies(), e => Assert.Equal(10f, e.maxHp));
+
+        GameManager.Instance.GameOver();
+        GameManager.Instance.GameStartInfinity();
+        EnemySpawnManager.Instance.SpawnStart();
+        TestGame.Run(0.8f);
+        int infinity = SpawnsIn(1.5f);
+        Assert.InRange(normal, 8, 11);
+        Assert.InRange(infinity, 14, 20);
+        Assert.Contains(Enemies(), e => e.maxHp == 220f);
+
+        EnemyHealth health = Enemies().First();
+        health.enemy.ChangeEnemyType(EENEMYTYPE.TYPE_02);
+        health.SetHp(20f);
+        Assert.Equal(30f, health.hp);
+        health.enemy.ChangeEnemyType(EENEMYTYPE.TYPE_03);
+        health.SetHp(20f);
+        Assert.Equal(10f, health.maxHp);
+    }
+
+    [Fact]
+    public void KillsGiveCoinsAndScoreDoubledWithCoin2MultiAndEvery70thBringsTheBoss()
+    {
+        TestGame.Start();
+        TestGame.Run(3f, () => GameManager.Instance.isGameStart);
+        TestGame.Run(1f);
+        PlayerInfo info = PlayerInfo.Instance;
+
+        decimal coins = info.targetCoin;
+        Random.InitState(5);
+        Enemies().First().HurtDamage(100f);
+        decimal single = info.targetCoin - coins;
+        Assert.InRange(single, 3m, 4m);
+        Assert.Equal(50, (int)info.score);
+
+        info.BuyCoin2Multi();
+        coins = info.targetCoin;
+        Random.InitState(5);
+        Enemies().First().HurtDamage(100f);
+        Assert.Equal(2 * single, info.targetCoin - coins);
+        Assert.Equal(100, (int)info.score);
+
+        TestGame.Run(0.6f);
+        Assert.Equal(info.targetCoin, (decimal)info.myData.coin);
+
+        TestGame.Run(30f, () =>
+        {
+            foreach (EnemyHealth e in Enemies().Take(69 - EnemySpawnManager.Instance.dieEnemyCount))
+            {
+                e.HurtDamage(1000f);
+            }
+            return EnemySpawnManager.Instance.dieEnemyCount >= 69;
+        });
+        TestGame.Run(1f);
+        Assert.Empty(Enemies("EnemyBoss"));
+        Enemies().First().HurtDamage(1000f);
+        TestGame.Run(5f, () => Enemies("EnemyBoss").Any());
+        Assert.Single(Enemies("EnemyBoss"));
+    }
+
+    [Fact]
+    public void PlanetDamageGrowsWithTheWaveAndBossHitsTriple()
+    {
+        TestGame.Start();
+        TestGame.Run(3f, () => GameManager.Instance.isGameStart);
+        Planet planet = GameManager.Instance.myPlanet;
+
+        planet.Hit();
+        Assert.Equal("90/100", planet.myHpText.text);
+        GameManager.Instance.WaveStart();
+        GameManager.Instance.WaveStart();
+        planet.Hit();
+        Assert.Equal("70/100", planet.myHpText.text);
+        planet.BossHit();
+        Assert.Equal("10/100", planet.myHpText.text);
+    }
+}
