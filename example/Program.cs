@@ -100,6 +100,7 @@ public class Session
     {
         UIManager ui = UIManager.Instance;
         int wave = 0;
+        string hp = GameManager.Instance.myPlanet.myHpText.text;
         float end = Time.time + seconds;
         while (!ui.resultObj.activeSelf && Time.time < end)
         {
@@ -107,6 +108,11 @@ public class Session
             {
                 wave = GameManager.Instance.WaveNum;
                 output.WriteLine("wave " + wave + " | " + RoundLine());
+            }
+            if (GameManager.Instance.myPlanet.myHpText.text != hp)
+            {
+                hp = GameManager.Instance.myPlanet.myHpText.text;
+                output.WriteLine("  hit at " + UIManager.Instance.mainGameTimeText.text + ": planet HP " + hp);
             }
             Engine.Step(Program.Frame);
         }

@@ -333,19 +333,22 @@ namespace UnityEngine
                 }
             }
             var now = new Dictionary<long, Collider2D[]>();
+            var centers = live.ConvertAll(c => c.Center);
+            var reach = live.ConvertAll(c => c.BoundRadius);
+            var bodies = live.ConvertAll(c => c.attachedRigidbody);
             for (int i = 0; i < live.Count; i++)
             {
                 for (int j = i + 1; j < live.Count; j++)
                 {
                     Collider2D a = live[i];
                     Collider2D b = live[j];
-                    if ((!a.isTrigger && !b.isTrigger) || !a.go.Live || !b.go.Live || !a.enabled || !b.enabled)
+                    float r = reach[i] + reach[j];
+                    if ((!a.isTrigger && !b.isTrigger) || (bodies[i] == null && bodies[j] == null) || bodies[i] == bodies[j]
+                        || !Interacts(a, b) || (centers[i] - centers[j]).sqrMagnitude > r * r)
                     {
                         continue;
                     }
-                    Rigidbody2D ra = a.attachedRigidbody;
-                    Rigidbody2D rb = b.attachedRigidbody;
-                    if ((ra == null && rb == null) || ra == rb || !Interacts(a, b) || !Overlap(a, b))
+                    if (!a.go.Live || !b.go.Live || !a.enabled || !b.enabled || !Overlap(a, b))
                     {
                         continue;
                     }
