@@ -13,6 +13,7 @@ public static partial class MainScene
         Kit.Sprite(die, 5);
         Kit.Anim(die, "EnemyDie");
         die.AddComponent<AnimOverInActive>();
+        die.AddComponent<StartRandomRotate>().modelTrans = die.transform;
 
         GameObject explo = Kit.Prefab("BossExplosion");
         Kit.Sprite(explo, 30);
@@ -139,6 +140,7 @@ public static partial class MainScene
             Kit.Circle(go, 0.3f);
         }
         GameObject canvas = Kit.Ui("HpCanvas", go.transform, 0f, boss ? 1.5f : 0.5f);
+        canvas.AddComponent<RotateZZero>();
         EnemyHpCanvas bar = canvas.AddComponent<EnemyHpCanvas>();
         bar.hptop = Kit.Picture("HpTop", canvas.transform);
         bar.hptop2 = Kit.Picture("HpTop2", canvas.transform);

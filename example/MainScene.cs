@@ -196,6 +196,7 @@ public static partial class MainScene
         ui.firstClearVictoryObj.AddComponent<FirstBossClear>().particle = firework;
         ui.firstClearVictoryObj.SetActive(false);
         ui.firstClearTextObj = Kit.Label("FirstClearText", canvas, "UNIQUE BOSS CLEAR").gameObject;
+        Kit.Ui("BackButton", ui.firstClearTextObj.transform).AddComponent<Button>().onClick.AddListener(ui.BackToCustomize);
         ui.firstClearTextObj.SetActive(false);
 
         ui.firstPlayObj = Kit.Ui("FirstPlay", canvas);

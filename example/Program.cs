@@ -102,7 +102,7 @@ public class Session
         int wave = 0;
         string hp = GameManager.Instance.myPlanet.myHpText.text;
         float end = Time.time + seconds;
-        while (!ui.resultObj.activeSelf && Time.time < end)
+        while (!ui.resultObj.activeSelf && !ui.firstClearTextObj.activeSelf && Time.time < end)
         {
             if (GameManager.Instance.WaveNum != wave)
             {
@@ -116,7 +116,11 @@ public class Session
             }
             Engine.Step(Program.Frame);
         }
-        if (ui.resultObj.activeSelf)
+        if (ui.firstClearTextObj.activeSelf)
+        {
+            output.WriteLine("first clear: " + ui.firstClearTextObj.GetComponent<UnityEngine.UI.Text>().text + " | " + RoundLine());
+        }
+        else if (ui.resultObj.activeSelf)
         {
             output.WriteLine("result: " + ui.resultTitleText.text + " | score " + ui.resultScoreText.text + " (" + ui.resultScoreRankText.text
                 + ") | wave " + ui.resultWaveText.text + " (" + ui.resultWaveRankText.text + ") | " + RoundLine());
@@ -180,7 +184,8 @@ public class Session
                 output.WriteLine("moon: owned " + Info.myData.moon_IsHave + " | damage " + GameManager.Instance.myPlanet.myMoon.attack.damage);
                 return true;
             case "back":
-                Press(UIManager.Instance.resultObj.transform.Find("BackButton").GetComponent<UnityEngine.UI.Button>());
+                GameObject screen = UIManager.Instance.firstClearTextObj.activeSelf ? UIManager.Instance.firstClearTextObj : UIManager.Instance.resultObj;
+                Press(screen.transform.Find("BackButton").GetComponent<UnityEngine.UI.Button>());
                 ShowCustomize();
                 return true;
             default:

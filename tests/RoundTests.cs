@@ -15,6 +15,10 @@ public class RoundTests
     static void PlayArmed(float seconds)
     {
         Session session = CustomizeTests.Owning(Eight);
+        for (int i = 0; i < 20; i++)
+        {
+            PlayerInfo.Instance.LevelUpPlanet();
+        }
         for (int i = 0; i < Eight.Length; i++)
         {
             session.Place(Eight[i], i);
@@ -53,7 +57,7 @@ public class RoundTests
 
         Assert.True(ui.customizeObj.activeSelf);
         Assert.False(ui.resultObj.activeSelf);
-        Assert.Equal("100/100", GameManager.Instance.myPlanet.myHpText.text);
+        Assert.Equal("300/300", GameManager.Instance.myPlanet.myHpText.text);
         Assert.Empty(Enemies());
         Assert.Equal(Eight, PlayerInfo.Instance.myData.turrets);
 

@@ -221,6 +221,13 @@ public class UIManager : MonoBehaviour
         ObjectPoolManager.Instance.AllDisable();
         GameManager.Instance.DestroyObjDestroy();
         myPlanet.Reset();
+        foreach (PlanetObject turret in myPlanet.planetList)
+        {
+            if (turret)
+            {
+                turret.gameObject.SetActive(true);
+            }
+        }
         Camera.main.transform.position = new Vector3(0f, 0f, Camera.main.transform.position.z);
         Camera.main.transform.rotation = Quaternion.identity;
         myPlanet.weaponTrans.localRotation = Quaternion.identity;
