@@ -101,15 +101,17 @@ public class PurchaseTests
     }
 
     [Fact]
-    public void RoundScoreIsReportedAfterSignIn()
+    public void AchievementsAndBoardsAreReportedAfterSignIn()
     {
         TestGame.Start();
-        PlayerInfo.Instance.score = 1234;
-        SocialPlatformManager.Instance.ScoreReport();
+        SocialPlatformManager.Instance.ReportAchievementProgress("boss", 50.0);
+        SocialPlatformManager.Instance.ReportAchievementProgress("boss", 20.0);
         SocialPlatformManager.Instance.ShowLeaderBoard();
+        SocialPlatformManager.Instance.ShowAchieVEments();
 
         var board = (UnityEngine.SocialPlatforms.Local)Social.Active;
-        Assert.Equal(1234, board.BestScores[SocialPlatformManager.HIGH_SCORE_LEADER_BOARD]);
+        Assert.Equal(50.0, board.Progress["boss"]);
         Assert.Equal(1, board.LeaderboardUIShown);
+        Assert.Equal(1, board.AchievementsUIShown);
     }
 }

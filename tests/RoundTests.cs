@@ -45,6 +45,9 @@ public class RoundTests
         Assert.True(info.targetCoin > 700m);
         Assert.Equal("RANK 1", ui.resultScoreRankText.text);
         Assert.Equal((int)info.score, info.myData.highScore[0]);
+        var board = (UnityEngine.SocialPlatforms.Local)Social.Active;
+        Assert.Equal((int)info.score, board.BestScores[SocialPlatformManager.HIGH_SCORE_LEADER_BOARD]);
+        Assert.Equal((int)GameManager.Instance.WaveNum, board.BestScores[SocialPlatformManager.BEST_WAVE_LEADER_BOARD]);
         Assert.Empty(Engine.Errors);
     }
 
