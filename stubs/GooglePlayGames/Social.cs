@@ -40,7 +40,6 @@ namespace UnityEngine.SocialPlatforms
         private readonly LocalUser user = new LocalUser();
 
         public ILocalUser localUser => user;
-        public LocalUser User => user;
         public readonly Dictionary<string, long> BestScores = new Dictionary<string, long>();
         public readonly Dictionary<string, double> Progress = new Dictionary<string, double>();
         public int AchievementsUIShown { get; private set; }

@@ -11,13 +11,6 @@ namespace UnityEngine
         Impulse
     }
 
-    public enum RigidbodyType2D
-    {
-        Dynamic,
-        Kinematic,
-        Static
-    }
-
     public class Rigidbody2D : Behaviour
     {
         [SerializeField] bool m_IsKinematic;
@@ -30,12 +23,6 @@ namespace UnityEngine
         {
             get { return m_IsKinematic; }
             set { m_IsKinematic = value; }
-        }
-
-        public RigidbodyType2D bodyType
-        {
-            get { return m_IsKinematic ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-            set { m_IsKinematic = value != RigidbodyType2D.Dynamic; }
         }
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
@@ -201,11 +188,6 @@ namespace UnityEngine
             get { return collider != null ? collider.transform : null; }
         }
 
-        public Rigidbody2D rigidbody
-        {
-            get { return collider != null ? collider.attachedRigidbody : null; }
-        }
-
         public static implicit operator bool(RaycastHit2D hit)
         {
             return hit.collider != null;
@@ -223,11 +205,6 @@ namespace UnityEngine
         {
             ignored[layer1, layer2] = ignore;
             ignored[layer2, layer1] = ignore;
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            return ignored[layer1, layer2];
         }
 
         internal static void ResetLayers()

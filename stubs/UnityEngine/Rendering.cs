@@ -114,11 +114,6 @@ namespace UnityEngine
         {
             m_Positions[index] = position;
         }
-
-        public Vector3 GetPosition(int index)
-        {
-            return m_Positions[index];
-        }
     }
 
     public struct AnimatorStateInfo
@@ -187,7 +182,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool mute;
         [NonSerialized] public float time;
         [NonSerialized] bool playing;
 
