@@ -14,6 +14,7 @@ public static class Program
     {
         var commands = new List<string>();
         float seconds = 600f;
+        Debug.unityLogger.logEnabled = false;
         for (int i = 0; i < args.Length; i++)
         {
             switch (args[i])
@@ -27,15 +28,17 @@ public static class Program
                 case "--seconds":
                     seconds = float.Parse(args[++i], CultureInfo.InvariantCulture);
                     break;
+                case "--log":
+                    Debug.unityLogger.logEnabled = true;
+                    break;
                 case "--help":
-                    Console.WriteLine("usage: example [--data DIR] [--seed N] [--seconds N]");
+                    Console.WriteLine("usage: example [--data DIR] [--seed N] [--seconds N] [--log] [command ...] (see README)");
                     return 0;
                 default:
                     commands.Add(args[i]);
                     break;
             }
         }
-        Debug.unityLogger.logEnabled = Environment.GetEnvironmentVariable("GAME_LOG") == "1";
         Start();
         var game = new Session(Console.Out, seconds);
         game.ShowStart();
