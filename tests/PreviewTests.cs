@@ -51,8 +51,7 @@ public class PreviewTests
     [Fact]
     public void PauseStopsTheClockAndAutoRunsItFourTimesFaster()
     {
-        TestGame.Start();
-        TestGame.Run(3f, () => GameManager.Instance.isGameStart);
+        TestGame.FirstRound();
         TestGame.Run(1f);
         UnityEngine.UI.Button pause = UIManager.Instance.mainGameTrans.Find("PauseButton").GetComponent<UnityEngine.UI.Button>();
         Session.Press(pause);

@@ -87,8 +87,7 @@ public class RoundTests
     [Fact]
     public void SpawnRateAndHpFollowWaveAndMode()
     {
-        TestGame.Start();
-        TestGame.Run(3f, () => GameManager.Instance.isGameStart);
+        TestGame.FirstRound();
         int normal = SpawnsIn(1.5f);
         Assert.All(Enemies(), e => Assert.Equal(10f, e.maxHp));
 
@@ -113,8 +112,7 @@ public class RoundTests
     [Fact]
     public void KillsGiveCoinsAndScoreDoubledWithCoin2MultiAndEvery70thBringsTheBoss()
     {
-        TestGame.Start();
-        TestGame.Run(3f, () => GameManager.Instance.isGameStart);
+        TestGame.FirstRound();
         TestGame.Run(1f);
         PlayerInfo info = PlayerInfo.Instance;
 
@@ -153,8 +151,7 @@ public class RoundTests
     [Fact]
     public void PlanetDamageGrowsWithTheWaveAndBossHitsTriple()
     {
-        TestGame.Start();
-        TestGame.Run(3f, () => GameManager.Instance.isGameStart);
+        TestGame.FirstRound();
         Planet planet = GameManager.Instance.myPlanet;
 
         planet.Hit();

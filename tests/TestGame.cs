@@ -29,6 +29,13 @@ public static class TestGame
         return Application.persistentDataPath;
     }
 
+    /// <summary>A new player: the intro plays and the first round starts by itself.</summary>
+    public static void FirstRound()
+    {
+        Start();
+        Run(3f, () => GameManager.Instance.isGameStart);
+    }
+
     /// <summary>A player past the first-play intro, on the customize screen.</summary>
     public static void StartReturning(int seed = 1)
     {

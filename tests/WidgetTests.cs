@@ -5,16 +5,10 @@ using Xunit;
 
 public class WidgetTests
 {
-    static T[] All<T>() where T : Component
-    {
-        return Object.FindObjectOfType<UIManager>().transform.root.GetComponentsInChildren<T>(true);
-    }
-
     [Fact]
     public void RoundWidgetsChangeAsTheirCodeSays()
     {
-        TestGame.Start();
-        TestGame.Run(3f, () => GameManager.Instance.isGameStart);
+        TestGame.FirstRound();
         TestGame.Run(2f);
         GameManager gm = GameManager.Instance;
         UIManager ui = UIManager.Instance;
