@@ -163,4 +163,32 @@ public class RoundTests
         planet.BossHit();
         Assert.Equal("10/100", planet.myHpText.text);
     }
+
+    [Fact]
+    public void PauseStopsTheClockAndAutoRunsItFourTimesFaster()
+    {
+        TestGame.FirstRound();
+        TestGame.Run(1f);
+        UnityEngine.UI.Button pause = UIManager.Instance.mainGameTrans.Find("PauseButton").GetComponent<UnityEngine.UI.Button>();
+        Session.Press(pause);
+        string stopped = UIManager.Instance.mainGameTimeText.text;
+        for (int i = 0; i < 30; i++)
+        {
+            UnityEngine.Engine.Step(Program.Frame);
+        }
+        Assert.Equal(stopped, UIManager.Instance.mainGameTimeText.text);
+        Session.Press(pause);
+        Assert.Equal(1f, Time.timeScale);
+
+        AutoButton auto = UIManager.Instance.mainGameTrans.GetComponentInChildren<AutoButton>();
+        float start = GameManager.Instance.nowGameTime;
+        auto.OnPointerDown(null);
+        for (int i = 0; i < 30; i++)
+        {
+            UnityEngine.Engine.Step(Program.Frame);
+        }
+        Assert.InRange(GameManager.Instance.nowGameTime - start, 3.9f, 4.1f);
+        auto.OnPointerUp(null);
+        Assert.Equal(1f, Time.timeScale);
+    }
 }
