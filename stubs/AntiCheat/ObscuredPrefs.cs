@@ -31,7 +31,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return Read(key, "s") ?? defaultValue;
         }
 
-        public static bool HasKey(string key) => PlayerPrefs.HasKey(StoredKey(key));
         public static void DeleteAll() => PlayerPrefs.DeleteAll();
         public static void Save() => PlayerPrefs.Save();
 
