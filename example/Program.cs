@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -49,9 +50,17 @@ public static class Program
         game.ShowCustomize();
         for (int i = 0; i < commands.Count; i++)
         {
-            if (!game.Do(commands, ref i))
+            try
             {
-                Console.WriteLine("unknown command: " + commands[i]);
+                if (!game.Do(commands, ref i))
+                {
+                    Console.WriteLine("unknown command: " + commands[i]);
+                    return 1;
+                }
+            }
+            catch (ArgumentException mistake)
+            {
+                Console.WriteLine(mistake.Message);
                 return 1;
             }
         }
@@ -140,33 +149,34 @@ public class Session
             + " | planet HP " + GameManager.Instance.myPlanet.myHpText.text;
     }
 
-    /// <summary>Runs the command at commands[i] (and its arguments); false when it is not one.</summary>
+    /// <summary>Runs the command at commands[i] (and its arguments); false when it is not one, ArgumentException
+    /// naming the mistake when an argument is wrong.</summary>
     public bool Do(List<string> commands, ref int i)
     {
         switch (commands[i])
         {
             case "buy":
-                Buy(Turret(commands[++i]), false);
+                Buy(Turret(Next(commands, ref i)), false);
                 return true;
             case "upgrade":
-                Buy(Turret(commands[++i]), true);
+                Buy(Turret(Next(commands, ref i)), true);
                 return true;
             case "package":
-                Package(commands[++i]);
+                Package(Next(commands, ref i));
                 return true;
             case "place":
-                Place(Turret(commands[i + 1]), int.Parse(commands[i + 2]));
-                i += 2;
+                ETURRET turret = Turret(Next(commands, ref i));
+                Place(turret, Slot(Next(commands, ref i)));
                 return true;
             case "remove":
-                Remove(int.Parse(commands[++i]));
+                Remove(Slot(Next(commands, ref i)));
                 return true;
             case "play":
             case "infinity":
                 Play(commands[i] == "play" ? UIManager.Instance.normalPlayButton : UIManager.Instance.infinityPlayButton);
                 return true;
             case "preview":
-                Preview(Turret(commands[++i]));
+                Preview(Turret(Next(commands, ref i)));
                 return true;
             case "pause":
                 Pause();
@@ -176,10 +186,10 @@ public class Session
                 return true;
             case "sound":
             case "music":
-                Switch(commands[i], commands[++i] == "on");
+                Switch(commands[i], Next(commands, ref i) == "on");
                 return true;
             case "levelup":
-                LevelUp(commands[++i]);
+                LevelUp(Next(commands, ref i));
                 return true;
             case "buymoon":
                 Info.BuyMoon();
@@ -196,9 +206,33 @@ public class Session
         }
     }
 
+    static string Next(List<string> commands, ref int i)
+    {
+        if (i + 1 >= commands.Count)
+        {
+            throw new ArgumentException("an argument is missing after " + commands[i] + " (see README)");
+        }
+        return commands[++i];
+    }
+
     static ETURRET Turret(string name)
     {
-        return (ETURRET)Enum.Parse(typeof(ETURRET), name, true);
+        ETURRET turret;
+        if (!Enum.TryParse(name, true, out turret) || !Enum.IsDefined(typeof(ETURRET), turret))
+        {
+            throw new ArgumentException("not a turret: " + name + " (an ETURRET name such as NORMAL_SINGLE)");
+        }
+        return turret;
+    }
+
+    static int Slot(string text)
+    {
+        int slot;
+        if (!int.TryParse(text, out slot) || slot < 0 || slot > 7)
+        {
+            throw new ArgumentException("not a slot: " + text + " (0 to 7)");
+        }
+        return slot;
     }
 
     static T Find<T>(Func<T, bool> match) where T : Component
@@ -217,6 +251,10 @@ public class Session
     public void Buy(ETURRET turret, bool upgrade)
     {
         InAppBuyHelper helper = Find<InAppBuyHelper>(h => h.isUpgrade && h.myTurretType == turret);
+        if (helper == null)
+        {
+            throw new ArgumentException("no store button sells " + turret);
+        }
         int level = Info.GetMyTurretLevel(turret);
         bool had = Info.GetMyTurretHave(turret);
         if (upgrade)
@@ -235,6 +273,10 @@ public class Session
     void Package(string name)
     {
         InAppBuyHelper helper = Find<InAppBuyHelper>(h => h.name == "PackageLevel" + name);
+        if (helper == null)
+        {
+            throw new ArgumentException("no package " + name + " (2, 3 or 2_5)");
+        }
         string before = Texts(helper);
         typeof(InAppBuyHelper).GetMethod("BuyPackageLevel" + name).Invoke(helper, null);
         output.WriteLine("package " + name + ": " + (Texts(helper) != before ? "paid" : "not paid, nothing granted") + " | " + Texts(helper));
@@ -273,15 +315,21 @@ public class Session
         Engine.Step(Program.Frame);
     }
 
-    static Vector2 SlotPoint(int slot)
+    /// <summary>Where a slot's marker stands on the screen, also while the game hides it (the slot is taken).</summary>
+    static Vector2 SlotPoint(CannonDragAndDrop dragDrop, int slot)
     {
-        return Camera.main.WorldToScreenPoint(GameObject.Find("_" + slot + "cannonPos").transform.position);
+        var markers = (List<GameObject>)typeof(CannonDragAndDrop).GetField("objList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dragDrop);
+        return Camera.main.WorldToScreenPoint(markers[slot].transform.position);
     }
 
     /// <summary>Drags a turret's button from the customize list onto a slot of the planet.</summary>
     public void Place(ETURRET turret, int slot)
     {
         CustomizeBtnCheck button = Find<CustomizeBtnCheck>(b => b.myTurretType == turret);
+        if (button == null)
+        {
+            throw new ArgumentException("no customize button for " + turret);
+        }
         Vector2 from = new Vector2(Screen.width / 2f, Screen.height * 0.1f);
         button.OnPointerDown(new PointerEventData(null) { position = from });
         if (!button.isCanDragDrop)
@@ -289,7 +337,7 @@ public class Session
             output.WriteLine("place " + turret + ": can't be dragged (" + (Info.GetMyTurretHave(turret) ? "already on the planet" : "not owned") + ")");
             return;
         }
-        Drag(from, SlotPoint(slot));
+        Drag(from, SlotPoint(button.dragDrop, slot));
         output.WriteLine("place " + turret + " " + slot + ": slot holds " + Info.myData.turrets[slot]);
         ShowCustomize();
     }
@@ -325,6 +373,10 @@ public class Session
     public void Preview(ETURRET turret)
     {
         PreviewManager preview = UIManager.Instance.previewManager;
+        if (!preview.turretList.Exists(t => t.myTurretType == turret))
+        {
+            throw new ArgumentException("no preview for " + turret);
+        }
         preview.OnTurret(turret);
         int hits = 0;
         Engine.Run(2f, Program.Frame, () =>
@@ -401,8 +453,7 @@ public class Session
         }
         else
         {
-            Info.LevelUp(Turret(what));
-            output.WriteLine(what + ": level " + Info.GetMyTurretLevel(Turret(what)));
+            throw new ArgumentException("levelup takes planet or moon, not " + what + " (a turret's level comes with upgrade TYPE)");
         }
     }
 

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using Billing;
 using UnityEngine;
@@ -22,6 +24,8 @@ public class CustomizeTests
     {
         Session session = Owning(ETURRET.NORMAL_SINGLE, ETURRET.LASER);
         session.Place(ETURRET.NORMAL_SINGLE, 0);
+        session.Place(ETURRET.LASER, 0);
+        Assert.Equal(ETURRET.NORMAL_SINGLE, PlayerInfo.Instance.myData.turrets[0]);
         session.Place(ETURRET.LASER, 3);
         session.Place(ETURRET.LASER, 5);
 
@@ -41,6 +45,24 @@ public class CustomizeTests
         TestGame.Restart();
         Assert.Equal(ETURRET.LASER, PlayerInfo.Instance.myData.turrets[3]);
         Assert.Equal(1, GameManager.Instance.myPlanet.GetTurretObjectCount());
+    }
+
+    [Theory]
+    [InlineData("buy FOO", "not a turret: FOO")]
+    [InlineData("buy SHOVEATTACK", "no store button sells SHOVEATTACK")]
+    [InlineData("package 4", "no package 4")]
+    [InlineData("preview NONE", "no preview for NONE")]
+    [InlineData("levelup LASER", "levelup takes planet or moon, not LASER")]
+    [InlineData("remove 8", "not a slot: 8")]
+    [InlineData("place", "an argument is missing after place")]
+    public void AWrongArgumentNamesTheMistakeAndChangesNothing(string command, string mistake)
+    {
+        Session session = Owning(ETURRET.LASER);
+        var commands = new List<string>(command.Split(' '));
+        int i = 0;
+        Assert.StartsWith(mistake, Assert.Throws<ArgumentException>(() => session.Do(commands, ref i)).Message);
+        Assert.Equal(1, PlayerInfo.Instance.GetMyTurretLevel(ETURRET.LASER));
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
