@@ -73,16 +73,28 @@ public class PurchaseTests
     }
 
     [Fact]
-    public void RewardedVideoRunsRewardOnClose()
+    public void RewardedVideoRewardsOnlyWhenWatchedToTheEnd()
     {
         TestGame.Start();
         int rewards = 0;
         ADManager.Instance.ShowRewardedVideo(() => rewards++);
+        IronSource.Agent.WatchesToEnd = false;
+        ADManager.Instance.ShowRewardedVideo(() => rewards++);
 
         Assert.Equal(1, rewards);
-        Assert.Equal(1, ADManager.Instance.GetComponent<Percent.Event.PercentTracker>().RewardAdsSeen);
+        Assert.Equal(2, ADManager.Instance.GetComponent<Percent.Event.PercentTracker>().RewardAdsSeen);
         ADManager.Instance.ShowInterstitialAd();
         Assert.Equal(1, IronSource.Agent.InterstitialsShown);
+    }
+
+    [Fact]
+    public void AdsStartWithThePhonesAppKey()
+    {
+        TestGame.Start();
+        Assert.Equal("YOUR_IRONSOURCE_ANDROID_APP_KEY", IronSource.Agent.AppKey);
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        ADManager.Instance.InitAD();
+        Assert.Equal("YOUR_IRONSOURCE_IOS_APP_KEY", IronSource.Agent.AppKey);
     }
 
     [Fact]

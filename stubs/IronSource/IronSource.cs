@@ -141,7 +141,7 @@ public class IronSource
         IronSourceEvents.Reset();
     }
 
-    // What the agent was told and holds; the host may set the rewarded placement.
+    // What the agent was told and holds; the host may set the rewarded placement and whether the player watches to the end.
     public string AppKey { get; private set; }
     public string UserId { get; private set; }
     public readonly HashSet<string> AdUnits = new HashSet<string>();
@@ -159,6 +159,7 @@ public class IronSource
     public string PlacementName = "DefaultRewardedVideo";
     public string RewardName = "Reward";
     public int RewardAmount = 1;
+    public bool WatchesToEnd = true;
 
     public void setUserId(string id) => UserId = id;
     public void shouldTrackNetworkState(bool track) => TracksNetworkState = track;
@@ -232,8 +233,11 @@ public class IronSource
         RewardedVideosShown++;
         IronSourceEvents.RewardedOpened();
         IronSourceEvents.RewardedStarted();
-        IronSourceEvents.RewardedEnded();
-        IronSourceEvents.Rewarded(new IronSourcePlacement(PlacementName, RewardName, RewardAmount));
+        if (WatchesToEnd)
+        {
+            IronSourceEvents.RewardedEnded();
+            IronSourceEvents.Rewarded(new IronSourcePlacement(PlacementName, RewardName, RewardAmount));
+        }
         IronSourceEvents.RewardedClosed();
     }
 }

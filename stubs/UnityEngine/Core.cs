@@ -1,5 +1,6 @@
 // Stand-in for Unity's Time, Input, Application, Screen, Debug, PlayerPrefs, LayerMask, SortingLayer and Gizmos
-// (no engine here). Host-side: Input.SetTouches/SetKeyDown, Application.persistentDataPath's setter, Screen.SetResolution.
+// (no engine here). Host-side: Input.SetTouches/SetKeyDown, Application.persistentDataPath's and platform's setters,
+// Screen.SetResolution.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -94,11 +95,20 @@ namespace UnityEngine
         }
     }
 
+    public enum RuntimePlatform
+    {
+        IPhonePlayer = 8,
+        Android = 11
+    }
+
     public static class Application
     {
         static string dataPath = Path.Combine(Path.GetTempPath(), "planet-defence");
 
         public static int targetFrameRate = -1;
+
+        /// <summary>The phone the game runs on; Android unless the host says otherwise.</summary>
+        public static RuntimePlatform platform = RuntimePlatform.Android;
 
         public static string persistentDataPath
         {

@@ -209,6 +209,7 @@ namespace UnityEngine
             frameCount = 0;
             ActiveScene = new SceneData { buildIndex = -1, name = "" };
             Time.Reset();
+            Application.platform = RuntimePlatform.Android;
             Input.SetTouches();
             Physics2D.ResetLayers();
             PlayerPrefs.Reload();

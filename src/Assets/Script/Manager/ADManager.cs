@@ -20,6 +20,7 @@ public class ADManager : MonoBehaviour
 
     private const string AndroidID = "YOUR_IRONSOURCE_ANDROID_APP_KEY";
     private const string IosID = "YOUR_IRONSOURCE_IOS_APP_KEY";
+    private string AppKey { get { return Application.platform == RuntimePlatform.IPhonePlayer ? IosID : AndroidID; } }
    
     [SerializeField]
     private GoogleAnalyticsV3 googleAnalytics;
@@ -42,9 +43,9 @@ public class ADManager : MonoBehaviour
     {
         IronSource.Agent.setUserId(SystemInfo.deviceUniqueIdentifier);
         if (isNoAds() == false)
-            IronSource.Agent.init(AndroidID, IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.BANNER, IronSourceAdUnits.INTERSTITIAL);
+            IronSource.Agent.init(AppKey, IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.BANNER, IronSourceAdUnits.INTERSTITIAL);
         else
-            IronSource.Agent.init(AndroidID, IronSourceAdUnits.REWARDED_VIDEO);
+            IronSource.Agent.init(AppKey, IronSourceAdUnits.REWARDED_VIDEO);
 
         if (isNoAds() == false)
         {
@@ -181,7 +182,7 @@ public class ADManager : MonoBehaviour
         else
         {
             IronSource.Agent.setUserId(SystemInfo.deviceUniqueIdentifier);
-            IronSource.Agent.init(AndroidID, IronSourceAdUnits.REWARDED_VIDEO);
+            IronSource.Agent.init(AppKey, IronSourceAdUnits.REWARDED_VIDEO);
             IronSource.Agent.showRewardedVideo();
         }
     }
@@ -229,6 +230,7 @@ public class ADManager : MonoBehaviour
 
     void RewardedVideoAdRewardedEvent(IronSourcePlacement placement)
     {
+        onReward.Invoke();
     }
 
     #endregion
@@ -266,7 +268,6 @@ public class ADManager : MonoBehaviour
 
     void RewardedVideoAdClosedEvent()
     {
-        onReward.Invoke();
         tracker.triggerSeeAdsReward();
     }
 
