@@ -12,7 +12,7 @@ public class Coin : MonoBehaviour {
 
     private void OnEnable()
     {
-        prevCoin = (decimal)PlayerInfo.Instance.myData.coin;
+        prevCoin = PlayerInfo.Instance.myData.coin;
         if (myText)
         {
             myText.text = PlayerInfo.Instance.myData.coin.ToString("N0");

@@ -45,9 +45,9 @@ public class CustomizeBtnCheck : MonoBehaviour, IPointerDownHandler, IPointerUpH
             isCanDragDrop = true;
             if (!PlayerInfo.Instance.myData.killUniqueBoss) // 유니크보스가 살아있을 때만
             {
-                foreach (ETURRET temp in PlayerInfo.Instance.myData.turrets)
+                foreach (ETURRET turret in PlayerInfo.Instance.myData.turrets)
                 {
-                    if (myTurretType == temp)
+                    if (myTurretType == turret)
                     {
                         isCanDragDrop = false;
                         break;

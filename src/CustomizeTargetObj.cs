@@ -27,10 +27,10 @@ public class CustomizeTargetObj : MonoBehaviour {
     {
         collHashSet.Clear();
 
-        temp = null;
+        nearestColl = null;
     }
 
-    Collider2D temp;
+    Collider2D nearestColl;
 
     HashSet<Collider2D> collHashSet = new HashSet<Collider2D>();
 
@@ -76,11 +76,11 @@ public class CustomizeTargetObj : MonoBehaviour {
             // 계산해서 비교
             float min = 9999;
 
-            foreach (Collider2D temp in collHashSet)
+            foreach (Collider2D coll in collHashSet)
             {
-                float dist = (transform.position - temp.transform.position).magnitude;
+                float dist = (transform.position - coll.transform.position).magnitude;
 
-                SpriteRenderer renderer = temp.GetComponent<SpriteRenderer>();
+                SpriteRenderer renderer = coll.GetComponent<SpriteRenderer>();
                 if (renderer)
                 {
                     if (dragDrop.baseSprite)
@@ -93,12 +93,12 @@ public class CustomizeTargetObj : MonoBehaviour {
                 if (dist < min)
                 {
                     min = dist;
-                    this.temp = temp;
+                    this.nearestColl = coll;
                 }
             }
 
             // 최소 temp
-            if (this.temp != null)
+            if (this.nearestColl != null)
             {
                 // 이미지 끄기
                 if (tempImg)
@@ -106,7 +106,7 @@ public class CustomizeTargetObj : MonoBehaviour {
                     tempImg.enabled = false;
                 }
 
-                SpriteRenderer renderer = this.temp.GetComponent<SpriteRenderer>();
+                SpriteRenderer renderer = this.nearestColl.GetComponent<SpriteRenderer>();
                 if (renderer)
                 {
                     if (dragDrop.reserveSprite)
@@ -118,12 +118,12 @@ public class CustomizeTargetObj : MonoBehaviour {
 
                 foreach (Collider2D coll in collHashSet)
                 {
-                    if (this.temp != coll)
+                    if (this.nearestColl != coll)
                     {
-                        SpriteRenderer renderer1 = coll.GetComponent<SpriteRenderer>();
-                        if (renderer1)
+                        SpriteRenderer otherRenderer = coll.GetComponent<SpriteRenderer>();
+                        if (otherRenderer)
                         {
-                            renderer1.color = new Color(0.0f, 1.0f, 0.5f, 0.5f);
+                            otherRenderer.color = new Color(0.0f, 1.0f, 0.5f, 0.5f);
                         }
                     }
                 }
@@ -131,7 +131,7 @@ public class CustomizeTargetObj : MonoBehaviour {
         }
         else
         {
-            this.temp = null;
+            this.nearestColl = null;
             if (tempImg)
             {
                 tempImg.enabled = true;
@@ -146,11 +146,11 @@ public class CustomizeTargetObj : MonoBehaviour {
 
         collHashSet.Clear();
 
-        if (temp)
+        if (nearestColl)
         {
-            Collider2D col = temp;
+            Collider2D col = nearestColl;
 
-            temp = null;
+            nearestColl = null;
 
             return col;
         }

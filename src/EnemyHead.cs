@@ -55,11 +55,11 @@ public class EnemyHead : EnemySnake
             {
                 pos = tailList[tailList.Count-1].transform.position + (tailList[tailList.Count-1].transform.position - tailList[tailList.Count-2].transform.position);
             }
-            obj = Instantiate(tailSrc, pos, Quaternion.identity) as GameObject;
+            obj = Instantiate(tailSrc, pos, Quaternion.identity);
         }
         else
         {
-            obj = Instantiate(tailSrc, transform.position, Quaternion.identity) as GameObject;
+            obj = Instantiate(tailSrc, transform.position, Quaternion.identity);
         }
         EnemyTail tail = obj.GetComponent<EnemyTail>();
         tail.radius = radius;
@@ -188,7 +188,7 @@ public class EnemyHead : EnemySnake
             {
                 if(tailList[i] != null)
                 {
-                    GameObject obj = Instantiate(explo, tailList[i].transform.position, Quaternion.Euler(-90f,0f,0f)) as GameObject;
+                    GameObject obj = Instantiate(explo, tailList[i].transform.position, Quaternion.Euler(-90f,0f,0f));
                     Destroy(tailList[i].gameObject);
                     if(obj)
                     {
@@ -204,7 +204,7 @@ public class EnemyHead : EnemySnake
 
             if(explo)
             {
-                GameObject obj = Instantiate(explo, transform.position, Quaternion.Euler(-90f,0f,0f)) as GameObject;
+                GameObject obj = Instantiate(explo, transform.position, Quaternion.Euler(-90f,0f,0f));
             
                 if(obj)
                 {
@@ -223,7 +223,7 @@ public class EnemyHead : EnemySnake
         AudioManager.Instance.PlaySFX("planet_explosion");
         for(int i=tailList.Count-1;i>=0;--i)
         {
-            GameObject obj = Instantiate(explo, tailList[i].transform.position, Quaternion.Euler(-90f,0f,0f)) as GameObject;
+            GameObject obj = Instantiate(explo, tailList[i].transform.position, Quaternion.Euler(-90f,0f,0f));
             Destroy(tailList[i].gameObject);
             if(obj)
             {

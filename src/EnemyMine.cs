@@ -70,9 +70,7 @@ public class EnemyMine : MonoBehaviour
             totalTime += Time.deltaTime;
 
             var ratio = totalTime / duration;
-            var speed = 1 + ratio * 10;
-
-            anim.speed = speed;
+            anim.speed = 1 + ratio * 10;
 
             if (ratio >= 1)
             {

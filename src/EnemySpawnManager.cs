@@ -16,95 +16,95 @@ public class EnemySpawnManager : MonoBehaviour
 		this.randomPos = new List<Vector3>();
 		for (int i = 0; i < 360; i += 60)
 		{
-			Vector3 item = new Vector3(Mathf.Cos((float)(i + 90) * 0.017453292f), Mathf.Sin((float)(i + 90) * 0.017453292f), 0f);
-			this.angle6Dir.Add(item);
+			Vector3 dir = new Vector3(Mathf.Cos((i + 90) * Mathf.Deg2Rad), Mathf.Sin((i + 90) * Mathf.Deg2Rad), 0f);
+			this.angle6Dir.Add(dir);
 		}
 		for (int j = 0; j < 360; j += 30)
 		{
-			Vector3 item2 = new Vector3(Mathf.Cos((float)(j + 90) * 0.017453292f), Mathf.Sin((float)(j + 90) * 0.017453292f), 0f);
-			this.angle12Dir.Add(item2);
+			Vector3 dir = new Vector3(Mathf.Cos((j + 90) * Mathf.Deg2Rad), Mathf.Sin((j + 90) * Mathf.Deg2Rad), 0f);
+			this.angle12Dir.Add(dir);
 		}
 		for (int k = 0; k < 3; k++)
 		{
-			Vector3 item3 = new Vector3(Mathf.Cos((float)(k * 10 + 80) * 0.017453292f), Mathf.Sin((float)(k * 10 + 80) * 0.017453292f), 0f);
-			this.angleInterval10.Add(item3);
+			Vector3 dir = new Vector3(Mathf.Cos((k * 10 + 80) * Mathf.Deg2Rad), Mathf.Sin((k * 10 + 80) * Mathf.Deg2Rad), 0f);
+			this.angleInterval10.Add(dir);
 		}
 		Camera main = Camera.main;
 		for (int l = 0; l < 360; l += 3)
 		{
-			Vector3 vector = new Vector3(Mathf.Cos((float)(l + 90) * 0.017453292f), Mathf.Sin((float)(l + 90) * 0.017453292f), 0f);
-			vector *= 18f;
-			Vector3 vector2 = main.WorldToScreenPoint(vector);
-			if (vector2.x < 0f)
+			Vector3 worldPos = new Vector3(Mathf.Cos((l + 90) * Mathf.Deg2Rad), Mathf.Sin((l + 90) * Mathf.Deg2Rad), 0f);
+			worldPos *= 18f;
+			Vector3 screenPos = main.WorldToScreenPoint(worldPos);
+			if (screenPos.x < 0f)
 			{
-				vector2.x = -100f;
+				screenPos.x = -100f;
 			}
-			else if (vector2.x > (float)main.pixelWidth)
+			else if (screenPos.x > main.pixelWidth)
 			{
-				vector2.x = (float)(main.pixelWidth + 100);
+				screenPos.x = main.pixelWidth + 100;
 			}
-			if (vector2.y < 0f)
+			if (screenPos.y < 0f)
 			{
-				vector2.y = -80f;
+				screenPos.y = -80f;
 			}
-			else if (vector2.y > (float)main.pixelHeight)
+			else if (screenPos.y > main.pixelHeight)
 			{
-				vector2.y = (float)(main.pixelHeight + 80);
+				screenPos.y = main.pixelHeight + 80;
 			}
-			this.randomPos.Add(main.ScreenToWorldPoint(vector2));
+			this.randomPos.Add(main.ScreenToWorldPoint(screenPos));
 		}
 	}
 
 	private void SpawnPatternRotateRandom()
 	{
-		float num = UnityEngine.Random.value;
-		int num2 = 0;
+		float sideRoll = UnityEngine.Random.value;
+		int posIndex = 0;
 		bool isCW = true;
 		float waitTime = 0f;
-		Vector3 zero = Vector3.zero;
+		Vector3 moveDir = Vector3.zero;
 		if (UnityEngine.Random.value <= 0.5f)
 		{
 			isCW = false;
 		}
-		if (num <= 0.25f)
+		if (sideRoll <= 0.25f)
 		{
-			num2 = UnityEngine.Random.Range(13, 48);
+			posIndex = UnityEngine.Random.Range(13, 48);
 			waitTime = UnityEngine.Random.Range(1f, 2f);
-			zero = Vector3.right;
+			moveDir = Vector3.right;
 		}
-		else if (num <= 0.5f)
+		else if (sideRoll <= 0.5f)
 		{
-			num2 = UnityEngine.Random.Range(72, 107);
+			posIndex = UnityEngine.Random.Range(72, 107);
 			waitTime = UnityEngine.Random.Range(1f, 2f);
-			zero = Vector3.left;
+			moveDir = Vector3.left;
 		}
-		else if (num <= 0.75f)
+		else if (sideRoll <= 0.75f)
 		{
-			num2 = UnityEngine.Random.Range(51, 70);
+			posIndex = UnityEngine.Random.Range(51, 70);
 			waitTime = UnityEngine.Random.Range(1.5f, 2.5f);
-			zero = Vector3.up;
+			moveDir = Vector3.up;
 		}
 		else
 		{
 			waitTime = UnityEngine.Random.Range(1.5f, 2.5f);
 			if (UnityEngine.Random.value <= 0.5f)
 			{
-				num2 = UnityEngine.Random.Range(0, 9);
+				posIndex = UnityEngine.Random.Range(0, 9);
 			}
 			else
 			{
-				num2 = UnityEngine.Random.Range(112, 120);
+				posIndex = UnityEngine.Random.Range(112, 120);
 			}
-			zero = Vector3.down;
+			moveDir = Vector3.down;
 		}
-		base.StartCoroutine(this.SpawnPatternRotateRandomCorou(num2, zero, isCW, waitTime));
+		base.StartCoroutine(this.SpawnPatternRotateRandomCorou(posIndex, moveDir, isCW, waitTime));
 	}
 
-	private IEnumerator SpawnPatternRotateRandomCorou(int num, Vector3 moveDir, bool isCW, float waitTime)
+	private IEnumerator SpawnPatternRotateRandomCorou(int posIndex, Vector3 moveDir, bool isCW, float waitTime)
 	{
 		WaitForSeconds wait = new WaitForSeconds(0.2f);
 		float interval = 2.5f;
-		Vector3 warningPos = this.randomPos[num];
+		Vector3 warningPos = this.randomPos[posIndex];
 		if (moveDir.x == 0f)
 		{
 			if (warningPos.y > 0f)
@@ -139,7 +139,7 @@ public class EnemySpawnManager : MonoBehaviour
 		while (i < 8)
 		{
 			GameObject newobj;
-			if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[num], Quaternion.identity, out newobj))
+			if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[posIndex], Quaternion.identity, out newobj))
 			{
 				newobj.transform.localScale = Vector3.one;
 				Enemy enemy = newobj.GetComponent<Enemy>();
@@ -152,8 +152,7 @@ public class EnemySpawnManager : MonoBehaviour
 				this.patternEnemySpawnCount++;
 			}
 			yield return wait;
-			int num2 = i;
-			i = num2 + 1;
+			i++;
 		}
 		yield break;
 	}
@@ -161,25 +160,24 @@ public class EnemySpawnManager : MonoBehaviour
 	private void SpawnPatternHorizontalStraightLineRandom()
 	{
 		bool isRight = true;
-		float num = UnityEngine.Random.value;
-		int num2 = 0;
-		if (num < 0.5f)
+		int posIndex = 0;
+		if (UnityEngine.Random.value < 0.5f)
 		{
 			isRight = true;
-			num2 = UnityEngine.Random.Range(13, 48);
+			posIndex = UnityEngine.Random.Range(13, 48);
 		}
 		else
 		{
 			isRight = false;
-			num2 = UnityEngine.Random.Range(72, 107);
+			posIndex = UnityEngine.Random.Range(72, 107);
 		}
-		base.StartCoroutine(this.SpawnPatternHorizontalStraightLineCorou(num2, isRight));
+		base.StartCoroutine(this.SpawnPatternHorizontalStraightLineCorou(posIndex, isRight));
 	}
 
-	private IEnumerator SpawnPatternHorizontalStraightLineCorou(int num, bool isRight)
+	private IEnumerator SpawnPatternHorizontalStraightLineCorou(int posIndex, bool isRight)
 	{
 		float interval = 2.5f;
-		Vector3 warningPos = this.randomPos[num];
+		Vector3 warningPos = this.randomPos[posIndex];
 		if (warningPos.x > 0f)
 		{
 			warningPos.x -= interval;
@@ -198,7 +196,7 @@ public class EnemySpawnManager : MonoBehaviour
 		while (i < 8)
 		{
 			GameObject newobj;
-			if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[num], Quaternion.identity, out newobj))
+			if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[posIndex], Quaternion.identity, out newobj))
 			{
 				newobj.transform.localScale = Vector3.one;
 				Enemy enemy = newobj.GetComponent<Enemy>();
@@ -218,8 +216,7 @@ public class EnemySpawnManager : MonoBehaviour
 				this.patternEnemySpawnCount++;
 			}
 			yield return wait;
-			int num2 = i;
-			i = num2 + 1;
+			i++;
 		}
 		yield break;
 	}
@@ -285,8 +282,7 @@ public class EnemySpawnManager : MonoBehaviour
 				}
 			}
 			yield return new WaitForSeconds(0.4f);
-			int num = i;
-			i = num + 1;
+			i++;
 		}
 		yield break;
 	}
@@ -315,16 +311,16 @@ public class EnemySpawnManager : MonoBehaviour
 		}
 		for (int j = 80; j <= 98; j += 2)
 		{
-			Vector3 warningPos2 = this.randomPos[j];
-			if (warningPos2.x > 0f)
+			Vector3 warningPos = this.randomPos[j];
+			if (warningPos.x > 0f)
 			{
-				warningPos2.x -= interval;
+				warningPos.x -= interval;
 			}
 			else
 			{
-				warningPos2.x += interval;
+				warningPos.x += interval;
 			}
-			ObjectPoolManager.TryGetNextObject("Warning", warningPos2, Quaternion.identity, out warnObj);
+			ObjectPoolManager.TryGetNextObject("Warning", warningPos, Quaternion.identity, out warnObj);
 		}
 		if (warnObj)
 		{
@@ -347,16 +343,16 @@ public class EnemySpawnManager : MonoBehaviour
 		}
 		for (int l = 80; l <= 98; l += 2)
 		{
-			GameObject newobj2;
-			if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[l], Quaternion.identity, out newobj2))
+			GameObject newobj;
+			if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[l], Quaternion.identity, out newobj))
 			{
-				newobj2.transform.localScale = Vector3.one;
-				Enemy enemy2 = newobj2.GetComponent<Enemy>();
-				enemy2.StartMoveStraight(Vector3.left);
-				enemy2.ChangeEnemyType(EENEMYTYPE.TYPE_04);
-				EnemyHealth enemyHealth2 = newobj2.GetComponent<EnemyHealth>();
-				this.SetHpZZolEnemy(enemyHealth2);
-				this.AddSpawnEnemy(enemyHealth2);
+				newobj.transform.localScale = Vector3.one;
+				Enemy enemy = newobj.GetComponent<Enemy>();
+				enemy.StartMoveStraight(Vector3.left);
+				enemy.ChangeEnemyType(EENEMYTYPE.TYPE_04);
+				EnemyHealth enemyHealth = newobj.GetComponent<EnemyHealth>();
+				this.SetHpZZolEnemy(enemyHealth);
+				this.AddSpawnEnemy(enemyHealth);
 				this.patternEnemySpawnCount++;
 			}
 		}
@@ -366,33 +362,32 @@ public class EnemySpawnManager : MonoBehaviour
 	private void SpawnPatternVerticalStraightLineRandom()
 	{
 		bool isDown = true;
-		float num = UnityEngine.Random.value;
-		int num2 = 0;
-		if (num < 0.5f)
+		int posIndex = 0;
+		if (UnityEngine.Random.value < 0.5f)
 		{
 			isDown = false;
-			num2 = UnityEngine.Random.Range(51, 70);
+			posIndex = UnityEngine.Random.Range(51, 70);
 		}
 		else
 		{
 			isDown = true;
 			if (UnityEngine.Random.value <= 0.5f)
 			{
-				num2 = UnityEngine.Random.Range(0, 9);
+				posIndex = UnityEngine.Random.Range(0, 9);
 			}
 			else
 			{
-				num2 = UnityEngine.Random.Range(112, 120);
+				posIndex = UnityEngine.Random.Range(112, 120);
 			}
 		}
-		base.StartCoroutine(this.SpawnPatternVerticalStraightLineCorou(num2, isDown));
+		base.StartCoroutine(this.SpawnPatternVerticalStraightLineCorou(posIndex, isDown));
 	}
 
-	private IEnumerator SpawnPatternVerticalStraightLineCorou(int num, bool isDown)
+	private IEnumerator SpawnPatternVerticalStraightLineCorou(int posIndex, bool isDown)
 	{
 		WaitForSeconds wait = new WaitForSeconds(0.2f);
 		float interval = 2.5f;
-		Vector3 warningPos = this.randomPos[num];
+		Vector3 warningPos = this.randomPos[posIndex];
 		if (warningPos.y > 0f)
 		{
 			warningPos.y -= interval;
@@ -414,7 +409,7 @@ public class EnemySpawnManager : MonoBehaviour
 		while (i < 8)
 		{
 			GameObject newobj;
-			if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[num], Quaternion.identity, out newobj))
+			if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[posIndex], Quaternion.identity, out newobj))
 			{
 				newobj.transform.localScale = Vector3.one;
 				Enemy enemy = newobj.GetComponent<Enemy>();
@@ -434,8 +429,7 @@ public class EnemySpawnManager : MonoBehaviour
 				this.patternEnemySpawnCount++;
 			}
 			yield return wait;
-			int num2 = i;
-			i = num2 + 1;
+			i++;
 		}
 		yield break;
 	}
@@ -449,8 +443,7 @@ public class EnemySpawnManager : MonoBehaviour
 	{
 		WaitForSeconds wait = new WaitForSeconds(0.2f);
 		Vector3 spawnPos = new Vector3(UnityEngine.Random.Range(-6f, 6f), UnityEngine.Random.Range(-10f, 10f), 0f);
-		GameObject newObj = new GameObject("spawnPos");
-		Transform spawnPosTrans = newObj.transform;
+		Transform spawnPosTrans = new GameObject("spawnPos").transform;
 		spawnPosTrans.position = spawnPos;
 		GameObject warnObj;
 		if (ObjectPoolManager.TryGetNextObject("Warning", spawnPos, Quaternion.identity, out warnObj))
@@ -478,8 +471,7 @@ public class EnemySpawnManager : MonoBehaviour
 			}
 			spawnPosTrans.Rotate(0f, 0f, 10f);
 			yield return wait;
-			int num = i;
-			i = num + 1;
+			i++;
 		}
 		yield break;
 	}
@@ -493,8 +485,7 @@ public class EnemySpawnManager : MonoBehaviour
 	{
 		WaitForSeconds wait = new WaitForSeconds(0.2f);
 		Vector3 spawnPos = new Vector3(UnityEngine.Random.Range(-6f, 6f), UnityEngine.Random.Range(-10f, 10f), 0f);
-		GameObject newObj = new GameObject("spawnPos");
-		Transform spawnPosTrans = newObj.transform;
+		Transform spawnPosTrans = new GameObject("spawnPos").transform;
 		spawnPosTrans.position = spawnPos;
 		GameObject warnObj;
 		if (ObjectPoolManager.TryGetNextObject("Warning", spawnPos, Quaternion.identity, out warnObj))
@@ -522,8 +513,7 @@ public class EnemySpawnManager : MonoBehaviour
 			}
 			spawnPosTrans.Rotate(0f, 0f, 10f);
 			yield return wait;
-			int num = i;
-			i = num + 1;
+			i++;
 		}
 		yield break;
 	}
@@ -537,8 +527,7 @@ public class EnemySpawnManager : MonoBehaviour
 	{
 		WaitForSeconds wait = new WaitForSeconds(0.2f);
 		Vector3 spawnPos = new Vector3(UnityEngine.Random.Range(-6f, 6f), UnityEngine.Random.Range(-10f, 10f), 0f);
-		GameObject newObj = new GameObject("spawnPos");
-		Transform spawnPosTrans = newObj.transform;
+		Transform spawnPosTrans = new GameObject("spawnPos").transform;
 		spawnPosTrans.position = spawnPos;
 		GameObject warnObj;
 		if (ObjectPoolManager.TryGetNextObject("Warning", spawnPos, Quaternion.identity, out warnObj))
@@ -563,41 +552,40 @@ public class EnemySpawnManager : MonoBehaviour
 			if (ObjectPoolManager.TryGetNextObject("Enemy", spawnPos, Quaternion.identity, out newEnemy))
 			{
 				newEnemy.transform.localScale = Vector3.one;
-				Enemy enemy2 = newEnemy.GetComponent<Enemy>();
-				enemy2.StartMoveStraight(-spawnPosTrans.up);
-				enemy2.ChangeEnemyType(EENEMYTYPE.TYPE_04);
-				enemy2.moveSpeed *= 2f;
-				EnemyHealth enemyHealth2 = newEnemy.GetComponent<EnemyHealth>();
-				this.SetHpZZolEnemy(enemyHealth2);
-				this.AddSpawnEnemy(enemyHealth2);
+				Enemy enemy = newEnemy.GetComponent<Enemy>();
+				enemy.StartMoveStraight(-spawnPosTrans.up);
+				enemy.ChangeEnemyType(EENEMYTYPE.TYPE_04);
+				enemy.moveSpeed *= 2f;
+				EnemyHealth enemyHealth = newEnemy.GetComponent<EnemyHealth>();
+				this.SetHpZZolEnemy(enemyHealth);
+				this.AddSpawnEnemy(enemyHealth);
 			}
 			if (ObjectPoolManager.TryGetNextObject("Enemy", spawnPos, Quaternion.identity, out newEnemy))
 			{
 				newEnemy.transform.localScale = Vector3.one;
-				Enemy enemy3 = newEnemy.GetComponent<Enemy>();
-				enemy3.StartMoveStraight(spawnPosTrans.right);
-				enemy3.ChangeEnemyType(EENEMYTYPE.TYPE_04);
-				enemy3.moveSpeed *= 2f;
-				EnemyHealth enemyHealth3 = newEnemy.GetComponent<EnemyHealth>();
-				this.SetHpZZolEnemy(enemyHealth3);
-				this.AddSpawnEnemy(enemyHealth3);
+				Enemy enemy = newEnemy.GetComponent<Enemy>();
+				enemy.StartMoveStraight(spawnPosTrans.right);
+				enemy.ChangeEnemyType(EENEMYTYPE.TYPE_04);
+				enemy.moveSpeed *= 2f;
+				EnemyHealth enemyHealth = newEnemy.GetComponent<EnemyHealth>();
+				this.SetHpZZolEnemy(enemyHealth);
+				this.AddSpawnEnemy(enemyHealth);
 			}
 			if (ObjectPoolManager.TryGetNextObject("Enemy", spawnPos, Quaternion.identity, out newEnemy))
 			{
 				newEnemy.transform.localScale = Vector3.one;
-				Enemy enemy4 = newEnemy.GetComponent<Enemy>();
-				enemy4.StartMoveStraight(-spawnPosTrans.right);
-				enemy4.ChangeEnemyType(EENEMYTYPE.TYPE_04);
-				enemy4.moveSpeed *= 2f;
-				EnemyHealth enemyHealth4 = newEnemy.GetComponent<EnemyHealth>();
-				this.SetHpZZolEnemy(enemyHealth4);
-				this.AddSpawnEnemy(enemyHealth4);
+				Enemy enemy = newEnemy.GetComponent<Enemy>();
+				enemy.StartMoveStraight(-spawnPosTrans.right);
+				enemy.ChangeEnemyType(EENEMYTYPE.TYPE_04);
+				enemy.moveSpeed *= 2f;
+				EnemyHealth enemyHealth = newEnemy.GetComponent<EnemyHealth>();
+				this.SetHpZZolEnemy(enemyHealth);
+				this.AddSpawnEnemy(enemyHealth);
 			}
 			this.patternEnemySpawnCount += 4;
 			spawnPosTrans.Rotate(0f, 0f, 10f);
 			yield return wait;
-			int num = i;
-			i = num + 1;
+			i++;
 		}
 		yield break;
 	}
@@ -611,8 +599,7 @@ public class EnemySpawnManager : MonoBehaviour
 	{
 		WaitForSeconds wait = new WaitForSeconds(0.2f);
 		Vector3 spawnPos = new Vector3(UnityEngine.Random.Range(-6f, 6f), UnityEngine.Random.Range(-10f, 10f), 0f);
-		GameObject newObj = new GameObject("spawnPos");
-		Transform spawnPosTrans = newObj.transform;
+		Transform spawnPosTrans = new GameObject("spawnPos").transform;
 		spawnPosTrans.position = spawnPos;
 		GameObject warnObj;
 		if (ObjectPoolManager.TryGetNextObject("Warning", spawnPos, Quaternion.identity, out warnObj))
@@ -640,8 +627,7 @@ public class EnemySpawnManager : MonoBehaviour
 				this.patternEnemySpawnCount++;
 			}
 			yield return wait;
-			int num = i;
-			i = num + 1;
+			i++;
 		}
 		yield break;
 	}
@@ -669,16 +655,16 @@ public class EnemySpawnManager : MonoBehaviour
 		GameObject warnObj = null;
 		for (int j = rand - 2; j < rand + 3; j++)
 		{
-			int newNum = j;
+			int posIndex = j;
 			if (j < 0)
 			{
-				newNum = 120 + j;
+				posIndex = 120 + j;
 			}
 			else if (j > 119)
 			{
-				newNum = j - 120;
+				posIndex = j - 120;
 			}
-			Vector3 warningPos = this.randomPos[newNum];
+			Vector3 warningPos = this.randomPos[posIndex];
 			if (warningPos.y > 0f)
 			{
 				warningPos.y -= 2.5f;
@@ -702,21 +688,21 @@ public class EnemySpawnManager : MonoBehaviour
 		{
 			for (int k = rand - i; k <= rand + i; k++)
 			{
-				int newNum2 = k;
+				int posIndex = k;
 				if (k < 0)
 				{
-					newNum2 = 120 + k;
+					posIndex = 120 + k;
 				}
 				else if (k > 119)
 				{
-					newNum2 = k - 120;
+					posIndex = k - 120;
 				}
 				GameObject newobj;
-				if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[newNum2], Quaternion.identity, out newobj))
+				if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[posIndex], Quaternion.identity, out newobj))
 				{
 					newobj.transform.localScale = Vector3.one;
 					Enemy enemy = newobj.GetComponent<Enemy>();
-					if (this.randomPos[newNum2].y > 0f)
+					if (this.randomPos[posIndex].y > 0f)
 					{
 						enemy.StartMoveStraight(Vector3.down);
 					}
@@ -732,8 +718,7 @@ public class EnemySpawnManager : MonoBehaviour
 				}
 			}
 			yield return new WaitForSeconds(0.4f);
-			int num2 = i;
-			i = num2 + 1;
+			i++;
 		}
 		yield break;
 	}
@@ -762,15 +747,15 @@ public class EnemySpawnManager : MonoBehaviour
 		}
 		for (int j = 0; j <= 6; j += 2)
 		{
-			Vector3 warningPos2 = this.randomPos[j];
-			warningPos2.y -= interval;
-			ObjectPoolManager.TryGetNextObject("Warning", warningPos2, Quaternion.identity, out warnObj);
+			Vector3 warningPos = this.randomPos[j];
+			warningPos.y -= interval;
+			ObjectPoolManager.TryGetNextObject("Warning", warningPos, Quaternion.identity, out warnObj);
 		}
 		for (int k = 114; k <= 119; k += 2)
 		{
-			Vector3 warningPos3 = this.randomPos[k];
-			warningPos3.y -= interval;
-			ObjectPoolManager.TryGetNextObject("Warning", warningPos3, Quaternion.identity, out warnObj);
+			Vector3 warningPos = this.randomPos[k];
+			warningPos.y -= interval;
+			ObjectPoolManager.TryGetNextObject("Warning", warningPos, Quaternion.identity, out warnObj);
 		}
 		if (warnObj)
 		{
@@ -793,31 +778,31 @@ public class EnemySpawnManager : MonoBehaviour
 		}
 		for (int m = 0; m <= 6; m += 2)
 		{
-			GameObject newobj2;
-			if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[m], Quaternion.identity, out newobj2))
+			GameObject newobj;
+			if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[m], Quaternion.identity, out newobj))
 			{
-				newobj2.transform.localScale = Vector3.one;
-				Enemy enemy2 = newobj2.GetComponent<Enemy>();
-				enemy2.StartMoveStraight(Vector3.down);
-				enemy2.ChangeEnemyType(EENEMYTYPE.TYPE_04);
-				EnemyHealth enemyHealth2 = newobj2.GetComponent<EnemyHealth>();
-				this.SetHpZZolEnemy(enemyHealth2);
-				this.AddSpawnEnemy(enemyHealth2);
+				newobj.transform.localScale = Vector3.one;
+				Enemy enemy = newobj.GetComponent<Enemy>();
+				enemy.StartMoveStraight(Vector3.down);
+				enemy.ChangeEnemyType(EENEMYTYPE.TYPE_04);
+				EnemyHealth enemyHealth = newobj.GetComponent<EnemyHealth>();
+				this.SetHpZZolEnemy(enemyHealth);
+				this.AddSpawnEnemy(enemyHealth);
 				this.patternEnemySpawnCount++;
 			}
 		}
 		for (int n = 114; n <= 119; n += 2)
 		{
-			GameObject newobj3;
-			if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[n], Quaternion.identity, out newobj3))
+			GameObject newobj;
+			if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[n], Quaternion.identity, out newobj))
 			{
-				newobj3.transform.localScale = Vector3.one;
-				Enemy enemy3 = newobj3.GetComponent<Enemy>();
-				enemy3.StartMoveStraight(Vector3.down);
-				enemy3.ChangeEnemyType(EENEMYTYPE.TYPE_04);
-				EnemyHealth enemyHealth3 = newobj3.GetComponent<EnemyHealth>();
-				this.SetHpZZolEnemy(enemyHealth3);
-				this.AddSpawnEnemy(enemyHealth3);
+				newobj.transform.localScale = Vector3.one;
+				Enemy enemy = newobj.GetComponent<Enemy>();
+				enemy.StartMoveStraight(Vector3.down);
+				enemy.ChangeEnemyType(EENEMYTYPE.TYPE_04);
+				EnemyHealth enemyHealth = newobj.GetComponent<EnemyHealth>();
+				this.SetHpZZolEnemy(enemyHealth);
+				this.AddSpawnEnemy(enemyHealth);
 				this.patternEnemySpawnCount++;
 			}
 		}
@@ -870,52 +855,52 @@ public class EnemySpawnManager : MonoBehaviour
 		}
 		else
 		{
-			GameObject warnObj2 = null;
+			GameObject warnObj = null;
 			for (int l = 1; l <= 8; l += 3)
 			{
-				Vector3 warningPos2 = this.randomPos[l];
-				warningPos2.y -= 2.5f;
-				ObjectPoolManager.TryGetNextObject("Warning", warningPos2, Quaternion.identity, out warnObj2);
+				Vector3 warningPos = this.randomPos[l];
+				warningPos.y -= 2.5f;
+				ObjectPoolManager.TryGetNextObject("Warning", warningPos, Quaternion.identity, out warnObj);
 			}
 			for (int m = 115; m <= 119; m += 3)
 			{
-				Vector3 warningPos3 = this.randomPos[m];
-				warningPos3.y -= 2.5f;
-				ObjectPoolManager.TryGetNextObject("Warning", warningPos3, Quaternion.identity, out warnObj2);
+				Vector3 warningPos = this.randomPos[m];
+				warningPos.y -= 2.5f;
+				ObjectPoolManager.TryGetNextObject("Warning", warningPos, Quaternion.identity, out warnObj);
 			}
-			if (warnObj2)
+			if (warnObj)
 			{
-				yield return new WaitUntil(() => !warnObj2.activeSelf);
+				yield return new WaitUntil(() => !warnObj.activeSelf);
 			}
 			for (int n = 1; n <= 8; n += 3)
 			{
-				GameObject newobj2;
-				if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[n], Quaternion.identity, out newobj2))
+				GameObject newobj;
+				if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[n], Quaternion.identity, out newobj))
 				{
-					newobj2.transform.localScale = Vector3.one;
-					Enemy enemy2 = newobj2.GetComponent<Enemy>();
-					enemy2.StartMoveZigZagVertical(isDown);
-					enemy2.ChangeEnemyType(EENEMYTYPE.TYPE_04);
-					enemy2.moveSpeed *= 2f;
-					EnemyHealth enemyHealth2 = newobj2.GetComponent<EnemyHealth>();
-					this.SetHpZZolEnemy(enemyHealth2);
-					this.AddSpawnEnemy(enemyHealth2);
+					newobj.transform.localScale = Vector3.one;
+					Enemy enemy = newobj.GetComponent<Enemy>();
+					enemy.StartMoveZigZagVertical(isDown);
+					enemy.ChangeEnemyType(EENEMYTYPE.TYPE_04);
+					enemy.moveSpeed *= 2f;
+					EnemyHealth enemyHealth = newobj.GetComponent<EnemyHealth>();
+					this.SetHpZZolEnemy(enemyHealth);
+					this.AddSpawnEnemy(enemyHealth);
 					this.patternEnemySpawnCount++;
 				}
 			}
-			for (int num = 115; num <= 119; num += 3)
+			for (int i = 115; i <= 119; i += 3)
 			{
-				GameObject newobj3;
-				if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[num], Quaternion.identity, out newobj3))
+				GameObject newobj;
+				if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[i], Quaternion.identity, out newobj))
 				{
-					newobj3.transform.localScale = Vector3.one;
-					Enemy enemy3 = newobj3.GetComponent<Enemy>();
-					enemy3.StartMoveZigZagVertical(isDown);
-					enemy3.ChangeEnemyType(EENEMYTYPE.TYPE_04);
-					enemy3.moveSpeed *= 2f;
-					EnemyHealth enemyHealth3 = newobj3.GetComponent<EnemyHealth>();
-					this.SetHpZZolEnemy(enemyHealth3);
-					this.AddSpawnEnemy(enemyHealth3);
+					newobj.transform.localScale = Vector3.one;
+					Enemy enemy = newobj.GetComponent<Enemy>();
+					enemy.StartMoveZigZagVertical(isDown);
+					enemy.ChangeEnemyType(EENEMYTYPE.TYPE_04);
+					enemy.moveSpeed *= 2f;
+					EnemyHealth enemyHealth = newobj.GetComponent<EnemyHealth>();
+					this.SetHpZZolEnemy(enemyHealth);
+					this.AddSpawnEnemy(enemyHealth);
 					this.patternEnemySpawnCount++;
 				}
 			}
@@ -992,17 +977,17 @@ public class EnemySpawnManager : MonoBehaviour
 			totalTime += Time.fixedDeltaTime;
 			if (totalTime >= intervalTime)
 			{
-				int num = (int)GameManager.Instance.WaveNum;
+				int waveNum = (int)GameManager.Instance.WaveNum;
 				totalTime -= intervalTime;
-				int num2 = UnityEngine.Random.Range(0, 13);
-				if (num == 1)
+				int patternIndex = UnityEngine.Random.Range(0, 13);
+				if (waveNum == 1)
 				{
-					num2 = -1;
+					patternIndex = -1;
 				}
-				else if (num <= 3)
+				else if (waveNum <= 3)
 				{
-					num2 = UnityEngine.Random.Range(0, 4);
-					switch (num2)
+					patternIndex = UnityEngine.Random.Range(0, 4);
+					switch (patternIndex)
 					{
 					case 0:
 						this.SpawnPatternVerticalZigZag(true);
@@ -1020,10 +1005,10 @@ public class EnemySpawnManager : MonoBehaviour
 						break;
 					}
 				}
-				else if (num <= 8)
+				else if (waveNum <= 8)
 				{
-					num2 = UnityEngine.Random.Range(0, 6);
-					switch (num2)
+					patternIndex = UnityEngine.Random.Range(0, 6);
+					switch (patternIndex)
 					{
 					case 0:
 						this.SpawnPatternHorizontalStraight();
@@ -1048,8 +1033,8 @@ public class EnemySpawnManager : MonoBehaviour
 				}
 				else
 				{
-					num2 = UnityEngine.Random.Range(0, 10);
-					switch (num2)
+					patternIndex = UnityEngine.Random.Range(0, 10);
+					switch (patternIndex)
 					{
 					case 0:
 						this.SpawnPatternHorizontalStraight();
@@ -1099,45 +1084,45 @@ public class EnemySpawnManager : MonoBehaviour
 		{
 			yield break;
 		}
-		int WaveNum = (int)GameManager.Instance.WaveNum;
-		int randomPosCount = 150;
+		int waveNum = (int)GameManager.Instance.WaveNum;
+		int maxEnemyCount = 150;
 		WaitForSeconds wait;
 		switch (GameManager.Instance.gameMode)
 		{
 		case EGAMEMODE.NORMALMODE:
-			if (WaveNum == 1)
+			if (waveNum == 1)
 			{
-				randomPosCount = 80;
+				maxEnemyCount = 80;
 				wait = new WaitForSeconds(0.15f);
 			}
-			else if (WaveNum == 2)
+			else if (waveNum == 2)
 			{
-				randomPosCount = 90;
+				maxEnemyCount = 90;
 				wait = new WaitForSeconds(0.12f);
 			}
-			else if (WaveNum == 3)
+			else if (waveNum == 3)
 			{
-				randomPosCount = 100;
+				maxEnemyCount = 100;
 				wait = new WaitForSeconds(0.1f);
 			}
-			else if (WaveNum == 4)
+			else if (waveNum == 4)
 			{
-				randomPosCount = 120;
+				maxEnemyCount = 120;
 				wait = new WaitForSeconds(0.09f);
 			}
-			else if (WaveNum == 5)
+			else if (waveNum == 5)
 			{
-				randomPosCount = 135;
+				maxEnemyCount = 135;
 				wait = new WaitForSeconds(0.08f);
 			}
 			else
 			{
-				randomPosCount = 150;
+				maxEnemyCount = 150;
 				wait = new WaitForSeconds(0.08f);
 			}
 			break;
 		case EGAMEMODE.INFINITYMODE:
-			randomPosCount = 150;
+			maxEnemyCount = 150;
 			wait = new WaitForSeconds(0.08f);
 			break;
 		default:
@@ -1148,9 +1133,9 @@ public class EnemySpawnManager : MonoBehaviour
 		for (;;)
 		{
 			yield return wait;
-			int num = UnityEngine.Random.Range(0, this.randomPos.Count);
+			int posIndex = UnityEngine.Random.Range(0, this.randomPos.Count);
 			GameObject newobj;
-			if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[num], Quaternion.identity, out newobj))
+			if (ObjectPoolManager.TryGetNextObject("Enemy", this.randomPos[posIndex], Quaternion.identity, out newobj))
 			{
 				newobj.transform.localScale = Vector3.one;
 				Enemy enemy = newobj.GetComponent<Enemy>();
@@ -1164,7 +1149,7 @@ public class EnemySpawnManager : MonoBehaviour
 				this.spawnPause = false;
 				yield return this.pauseStop;
 			}
-			yield return new WaitUntil(() => this.enemyHealthSet.Count <= randomPosCount + this.patternEnemySpawnCount);
+			yield return new WaitUntil(() => this.enemyHealthSet.Count <= maxEnemyCount + this.patternEnemySpawnCount);
 		}
 		yield break;
 	}
@@ -1178,9 +1163,9 @@ public class EnemySpawnManager : MonoBehaviour
 			break;
 		case EGAMEMODE.INFINITYMODE:
 		{
-			int num = (int)GameManager.Instance.WaveNum / 10 + 1;
-			int num2 = num * 20;
-			enemyHealth.SetHp((int)GameManager.Instance.WaveNum * num2 + 200);
+			int tier = (int)GameManager.Instance.WaveNum / 10 + 1;
+			int hpPerWave = tier * 20;
+			enemyHealth.SetHp((int)GameManager.Instance.WaveNum * hpPerWave + 200);
 			break;
 		}
 		}
@@ -1215,12 +1200,12 @@ public class EnemySpawnManager : MonoBehaviour
 				break;
 			case EGAMEMODE.INFINITYMODE:
 			{
-				float num = UnityEngine.Random.Range(0f, 100f);
-				if (num <= 30f)
+				float roll = UnityEngine.Random.Range(0f, 100f);
+				if (roll <= 30f)
 				{
 					poolName = "UniqueBoss";
 				}
-				else if (num <= 65f)
+				else if (roll <= 65f)
 				{
 					poolName = "UniqueSnake";
 				}
@@ -1273,9 +1258,9 @@ public class EnemySpawnManager : MonoBehaviour
 					break;
 				case EGAMEMODE.INFINITYMODE:
 				{
-					int num2 = (int)GameManager.Instance.WaveNum / 10 + 1;
-					int num3 = num2 * 20;
-					enemyHealth.SetHp(((int)GameManager.Instance.WaveNum * num3 + 200) * 25 * 8);
+					int tier = (int)GameManager.Instance.WaveNum / 10 + 1;
+					int hpPerWave = tier * 20;
+					enemyHealth.SetHp(((int)GameManager.Instance.WaveNum * hpPerWave + 200) * 25 * 8);
 					break;
 				}
 				}
@@ -1297,9 +1282,9 @@ public class EnemySpawnManager : MonoBehaviour
 					break;
 				case EGAMEMODE.INFINITYMODE:
 				{
-					int num4 = (int)GameManager.Instance.WaveNum / 10 + 1;
-					int num5 = num4 * 20;
-					enemyHealth.SetHp(((int)GameManager.Instance.WaveNum * num5 + 200) * 25);
+					int tier = (int)GameManager.Instance.WaveNum / 10 + 1;
+					int hpPerWave = tier * 20;
+					enemyHealth.SetHp(((int)GameManager.Instance.WaveNum * hpPerWave + 200) * 25);
 					break;
 				}
 				}

@@ -34,10 +34,8 @@ public class EnemyTail : EnemySnake
     public void Move()
     {
         prevPos = transform.position;
-        Vector3 lerpVec = Vector3.Lerp(transform.position, myParent.prevPos, 0.5f);
-        transform.position = lerpVec;
-        Vector3 rot = myParent.transform.position - transform.position;
-        transform.up = rot;
+        transform.position = Vector3.Lerp(transform.position, myParent.prevPos, 0.5f);
+        transform.up = myParent.transform.position - transform.position;
     }
     public void RePosition()
     {

@@ -209,7 +209,7 @@ public class EnemyUniqueMine : MonoBehaviour
 
             if(explo)
             {
-                GameObject obj = Instantiate(explo, transform.position, Quaternion.Euler(-90f,0f,0f)) as GameObject;
+                GameObject obj = Instantiate(explo, transform.position, Quaternion.Euler(-90f,0f,0f));
             
                 if(obj)
                 {

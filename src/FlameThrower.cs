@@ -48,7 +48,7 @@ public class FlameThrower : PlanetObject {
     #region fire
     public override void FireStart()
     {
-        int level = (int)PlayerInfo.Instance.myData.flame_Level - 1;
+        int level = PlayerInfo.Instance.myData.flame_Level - 1;
         damage = 40f + level * 10;
         firePerSec = 6f;
         SetFirePerSec(firePerSec);

@@ -54,7 +54,7 @@ public class FlyTrapTurret : PlanetObject
 
     public override void FireStart()
     {
-        int level = (int)PlayerInfo.Instance.myData.flyTrap_Level - 1;
+        int level = PlayerInfo.Instance.myData.flyTrap_Level - 1;
         speedRatio = Mathf.Min(1f + level * 0.125f, 3f);
 
         if (myCol != null)

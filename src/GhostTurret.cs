@@ -22,7 +22,7 @@ public class GhostTurret : PlanetObject {
 
     public override void FireStart()
     {
-        int level = (int)PlayerInfo.Instance.myData.pass_Level - 1;
+        int level = PlayerInfo.Instance.myData.pass_Level - 1;
         damage = 70 + level * 70;
         chargeParticle.SetActive(true);
         shootParticle.SetActive(false);
@@ -56,11 +56,11 @@ public class GhostTurret : PlanetObject {
 
                 if (ObjectPoolManager.TryGetNextObject("ProjectilePass", myFireTrans.position, myFireTrans.rotation, out newObj))
                 {
-                    ProjectilePass projectFire = newObj.GetComponent<ProjectilePass>();
+                    ProjectilePass projectile = newObj.GetComponent<ProjectilePass>();
 
-                    if (projectFire != null)
+                    if (projectile != null)
                     {
-                        projectFire.Fire(myFireTrans.up);
+                        projectile.Fire(myFireTrans.up);
                     }
 
                     Attack attack = newObj.GetComponent<Attack>();

@@ -40,7 +40,7 @@ public class GravityTurret : PlanetObject
     #region fire
     public override void FireStart()
     {
-        int level = (int)PlayerInfo.Instance.myData.gravity_Level - 1;
+        int level = PlayerInfo.Instance.myData.gravity_Level - 1;
         damage = 10 + level * 10;
         durationTime = Mathf.Min(4f + level * 0.25f, 10f);
         StopCoroutine("FireCoroutine");

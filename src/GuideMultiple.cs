@@ -40,7 +40,7 @@ public class GuideMultiple : PlanetObject
     #region fire
     public override void FireStart()
     {
-        int level = (int)PlayerInfo.Instance.myData.guideMultiple_Level - 1;
+        int level = PlayerInfo.Instance.myData.guideMultiple_Level - 1;
         damage = 2f + level * (1f / 2f);
         SetFirePerSec(Mathf.Min(0.6f + level * 0.1f, 2f));
         StopCoroutine("FireCoroutine");
@@ -80,8 +80,7 @@ public class GuideMultiple : PlanetObject
 
         GameObject newObj = null;
 
-        int t = 0;
-        for (t = 0; t < myFireTrans.Length; t++)
+        for (int t = 0; t < myFireTrans.Length; t++)
         {
             if (ObjectPoolManager.TryGetNextObject("ProjectileGuideMulti", myFireTrans[t].position, myFireTrans[t].rotation, out newObj))
             {

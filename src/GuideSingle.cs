@@ -56,7 +56,7 @@ public class GuideSingle : PlanetObject {
             projectileTransParent = null;
         }
 
-        int level = (int)PlayerInfo.Instance.myData.guideSingle_Level - 1;
+        int level = PlayerInfo.Instance.myData.guideSingle_Level - 1;
         damage = 20 + level * 10;
         fireCoolTime = 1f;
         StopAllCoroutines();

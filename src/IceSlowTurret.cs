@@ -48,7 +48,7 @@ public class IceSlowTurret : PlanetObject
     #region fire
     public override void FireStart()
     {
-        int level = (int)PlayerInfo.Instance.myData.iceSlow_Level - 1;
+        int level = PlayerInfo.Instance.myData.iceSlow_Level - 1;
         fireCoolTime = Mathf.Max(3f - level * 0.1f, 1.2f);
         StopCoroutine("FireCoroutine");
         StartCoroutine("FireCoroutine");
@@ -85,7 +85,7 @@ public class IceSlowTurret : PlanetObject
 
         if (iceRoadSrc != null)
         {
-            newObj = Instantiate(iceRoadSrc, myFireTrans.position, myFireTrans.rotation) as GameObject;
+            newObj = Instantiate(iceRoadSrc, myFireTrans.position, myFireTrans.rotation);
             AudioManager.Instance.PlaySFX("turret_shoot_ice");
 
             if (newObj != null)

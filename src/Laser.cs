@@ -24,7 +24,7 @@ public class Laser : PlanetObject {
     
     public override void FireStart()
     {
-        int level = (int)PlayerInfo.Instance.myData.laser_Level - 1;
+        int level = PlayerInfo.Instance.myData.laser_Level - 1;
         damage = 10 + level * 2;
         laserObj.laserSize = 70 + level * 4;
         laserObj.LaserStart();

@@ -59,7 +59,7 @@ public class MineTurret : PlanetObject
             projectileTrans.gameObject.SetActive(false);
         }
 
-        int level = (int)PlayerInfo.Instance.myData.mine_Level - 1;
+        int level = PlayerInfo.Instance.myData.mine_Level - 1;
 
         damage = 120 + level * 80;
         targetScale = 1.5f;

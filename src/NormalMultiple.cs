@@ -46,7 +46,7 @@ public class NormalMultiple : PlanetObject {
     #region fire
     public override void FireStart()
     {
-        int level = (int)PlayerInfo.Instance.myData.normalMultiple_Level - 1;
+        int level = PlayerInfo.Instance.myData.normalMultiple_Level - 1;
         damage = 3 + level * 1;
         firePerSec = Mathf.Min(2f + level * 0.03f, 4f);
         SetFirePerSec(firePerSec);

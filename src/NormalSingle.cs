@@ -45,7 +45,7 @@ public class NormalSingle : PlanetObject {
     #region fire
     public override void FireStart()
     {
-        int level = (int)PlayerInfo.Instance.myData.normalSingle_Level - 1;
+        int level = PlayerInfo.Instance.myData.normalSingle_Level - 1;
         damage = 10 + level * 1;
         firePerSec = Mathf.Min(2f + level * 0.05f, 5f);
         SetFirePerSec(firePerSec);

@@ -37,7 +37,7 @@ public class PassTurret : PlanetObject {
     public override void FireStart()
     {
         
-        int level = (int)PlayerInfo.Instance.myData.pass_Level - 1;
+        int level = PlayerInfo.Instance.myData.pass_Level - 1;
         damage = 10 + level * 2;
         firePerSec = Mathf.Min(1f + level * 0.05f);
         SetFirePerSec(firePerSec);

@@ -36,7 +36,7 @@ public class PercentTurret : PlanetObject
 
     public override void FireStart()
     {
-        int myLevel = (int)PlayerInfo.Instance.myData.percent_Level - 1;
+        int myLevel = PlayerInfo.Instance.myData.percent_Level - 1;
         damage = 5 + 1 * myLevel;
         fireCoolTime = 0.6f;
         StopCoroutine("FireCoroutine");

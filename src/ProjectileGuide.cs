@@ -14,11 +14,11 @@ public class ProjectileGuide : Projectile
         {
             if (target.position != Vector3.zero)
             {
-                var temp = target.position - transform.position;
+                var toTarget = target.position - transform.position;
 
-                if (temp != Vector3.zero)
+                if (toTarget != Vector3.zero)
                 {
-                    fireDir = Vector3.Lerp(fireDir, temp.normalized, Time.deltaTime * 4);
+                    fireDir = Vector3.Lerp(fireDir, toTarget.normalized, Time.deltaTime * 4);
                     transform.up = fireDir;
                 }
             }

@@ -44,7 +44,7 @@ public class RotateLaser : PlanetObject
         {
             projectileTrans.gameObject.SetActive(false);
         }
-        int myLevel = (int)PlayerInfo.Instance.myData.rotateLaser_Level - 1;
+        int myLevel = PlayerInfo.Instance.myData.rotateLaser_Level - 1;
         damage = 80 + 75 * myLevel;
         targetScale = 1.5f;
         exploScale = 3;

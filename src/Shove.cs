@@ -12,7 +12,7 @@ public class Shove : PlanetObject
 
     HashSet<Enemy> enemySet = new HashSet<Enemy>();
     float coolTime = 2;
-    float laserDuration = 0.7f;
+    float pushDuration = 0.7f;
     float totalTime;
     float speedRatio = 1;
 
@@ -33,7 +33,7 @@ public class Shove : PlanetObject
     public override void FireStart()
     {
         StopCoroutine("CoolTimeCorou");
-        int myLevel = (int)PlayerInfo.Instance.myData.shove_Level - 1;
+        int myLevel = PlayerInfo.Instance.myData.shove_Level - 1;
         damage = 10 + 5 * myLevel;
         enemySet.Clear();
         coolTime = 1;
@@ -67,7 +67,7 @@ public class Shove : PlanetObject
                 fireTrans.DOLocalMoveY(1, 0.5f * (1 / speedRatio)).SetRelative().SetEase(Ease.OutBounce);
                 loopBarTrans.DOScaleY(152, 0.5f * (1 / speedRatio)).SetEase(Ease.OutBounce);
                 plateCol.enabled = true;
-                yield return new WaitForSeconds(laserDuration);
+                yield return new WaitForSeconds(pushDuration);
                 fireTrans.DOLocalMoveY(-1, 0.5f * (1 / speedRatio)).SetRelative().SetEase(Ease.OutBounce);
                 loopBarTrans.DOScaleY(1, 0.5f * (1 / speedRatio)).SetEase(Ease.OutBounce);
                 plateCol.enabled = false;
@@ -89,12 +89,12 @@ public class Shove : PlanetObject
         {
             enemySet.Add(enemy);
             enemy.Shove(1.5f, 0.4f);
-            EnemyHealth myHealth = col.GetComponentInChildren<EnemyHealth>();
-            if (myHealth == null)
-                myHealth = col.GetComponentInParent<EnemyHealth>();
-            if (myHealth != null)
+            EnemyHealth enemyHealth = col.GetComponentInChildren<EnemyHealth>();
+            if (enemyHealth == null)
+                enemyHealth = col.GetComponentInParent<EnemyHealth>();
+            if (enemyHealth != null)
             {
-                myHealth.HurtDamage(damage, true, null);
+                enemyHealth.HurtDamage(damage, true, null);
             }
         }
     }

@@ -31,7 +31,7 @@ public class Smite : PlanetObject
 
     public override void FireStart()
     {
-        int myLevel = (int)PlayerInfo.Instance.myData.smite_Level - 1;
+        int myLevel = PlayerInfo.Instance.myData.smite_Level - 1;
         damage = 100 + 100 * myLevel;
         enemySet.Clear();
         chargeParticle.SetActive(true);
@@ -94,12 +94,12 @@ public class Smite : PlanetObject
         if (enemy != null && !enemySet.Contains(enemy))
         {
             enemySet.Add(enemy);
-            EnemyHealth myHealth = col.GetComponentInChildren<EnemyHealth>();
-            if (myHealth == null)
-                myHealth = col.GetComponentInParent<EnemyHealth>();
-            if (myHealth != null)
+            EnemyHealth enemyHealth = col.GetComponentInChildren<EnemyHealth>();
+            if (enemyHealth == null)
+                enemyHealth = col.GetComponentInParent<EnemyHealth>();
+            if (enemyHealth != null)
             {
-                myHealth.HurtDamage(damage, true, null);
+                enemyHealth.HurtDamage(damage, true, null);
             }           
         }
     }

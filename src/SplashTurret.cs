@@ -36,7 +36,7 @@ public class SplashTurret : PlanetObject
 
     public override void FireStart()
     {
-        int myLevel = (int)PlayerInfo.Instance.myData.splash_Level - 1;
+        int myLevel = PlayerInfo.Instance.myData.splash_Level - 1;
         damage = 10 + 2 * myLevel;
         StopCoroutine("FireCoroutine");
         StartCoroutine("FireCoroutine");

@@ -35,7 +35,7 @@ public class YTurret : PlanetObject
 
     public override void FireStart()
     {
-        int myLevel = (int)PlayerInfo.Instance.myData.y_Level - 1;
+        int myLevel = PlayerInfo.Instance.myData.y_Level - 1;
         damage = 5 + 1.3f * myLevel;
         firePerSec = Mathf.Min((2 + 0.03f * myLevel), 4);
         SetFirePerSec(firePerSec);

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class BlinkColorImage : MonoBehaviour {
 	
-	Image mySprite;
+	Image myImage;
 	public float blinkIntervalTime = 0.7f;
 	public float blinkStopTime = 0.2f;
 	float blinkTotalTime;
@@ -13,9 +13,9 @@ public class BlinkColorImage : MonoBehaviour {
 	
 	bool visibleOn = false;
 	void Awake(){
-		this.mySprite = this.GetComponent<Image>();
-		if (this.mySprite == null) {
-			this.mySprite = this.GetComponentInChildren<Image>();
+		this.myImage = this.GetComponent<Image>();
+		if (this.myImage == null) {
+			this.myImage = this.GetComponentInChildren<Image>();
 		}
 	}
 	
@@ -32,8 +32,8 @@ public class BlinkColorImage : MonoBehaviour {
 		Color newColor = Color.white;
 
 		WaitForSeconds wait = new WaitForSeconds (this.blinkStopTime);
-		if (this.mySprite != null) {
-			newColor = this.mySprite.color;
+		if (this.myImage != null) {
+			newColor = this.myImage.color;
 		}
 		while (true) {
 			this.blinkTotalTime += Time.deltaTime;
@@ -51,8 +51,8 @@ public class BlinkColorImage : MonoBehaviour {
 			}
 			
 			newColor = Color.Lerp (fromColor, toColor, ratio);
-			if (this.mySprite != null) {
-				this.mySprite.color = newColor;
+			if (this.myImage != null) {
+				this.myImage.color = newColor;
 			}
 			if (this.blinkTotalTime >= this.blinkIntervalTime) {
 				this.blinkTotalTime = 0;

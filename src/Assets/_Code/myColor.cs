@@ -8,7 +8,6 @@ public static class myColor {
 
 	public static Color GetColor(int r, int g, int b, int a = 255)
 	{
-		Color colorResult = new Color (r * multiple, g * multiple, b * multiple, a * multiple);
-		return colorResult;
+		return new Color (r * multiple, g * multiple, b * multiple, a * multiple);
 	}
 }

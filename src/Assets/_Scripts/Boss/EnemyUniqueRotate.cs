@@ -176,7 +176,7 @@ public class EnemyUniqueRotate : MonoBehaviour
             }
             foreach(PlanetObject el in planetObjs)
             {
-                GameObject newObj = Instantiate(explo, el.transform.position, Quaternion.Euler(-90f, 0f, 0f)) as GameObject;
+                GameObject newObj = Instantiate(explo, el.transform.position, Quaternion.Euler(-90f, 0f, 0f));
                 if (newObj)
                 {
                     newObj.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
@@ -189,7 +189,7 @@ public class EnemyUniqueRotate : MonoBehaviour
             yield return new WaitForSeconds(2.5f);
             if(explo)
             {
-                GameObject newObj = Instantiate(explo, transform.position, Quaternion.Euler(-90f, 0f, 0f)) as GameObject;
+                GameObject newObj = Instantiate(explo, transform.position, Quaternion.Euler(-90f, 0f, 0f));
                 if (newObj)
                 {
                     newObj.transform.localScale = new Vector3(4, 4, 4);
@@ -229,7 +229,7 @@ public class EnemyUniqueRotate : MonoBehaviour
             yield return new WaitForSeconds(3.5f);
             foreach (PlanetObject el in planetObjs)
             {
-                GameObject newObj = Instantiate(explo, el.transform.position, Quaternion.Euler(-90f, 0f, 0f)) as GameObject;
+                GameObject newObj = Instantiate(explo, el.transform.position, Quaternion.Euler(-90f, 0f, 0f));
                 if (newObj)
                 {
                     newObj.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);

@@ -8,18 +8,18 @@ public class EnemyHpCanvas : MonoBehaviour {
     public UnityEngine.UI.Image hptop2;
     public UnityEngine.UI.Text text;
 
-    EnemyHealth eh;
+    EnemyHealth enemyHealth;
 
     StringBuilder sb = new StringBuilder();
 
     void Awake()
     {
-        eh = GetComponentInParent<EnemyHealth>();
+        enemyHealth = GetComponentInParent<EnemyHealth>();
     }
 
 	void LateUpdate () {
 
-        SetHp(eh.hp / eh.maxHp);
+        SetHp(enemyHealth.hp / enemyHealth.maxHp);
 	}
 
     public void SetHp(float ratio)
