@@ -75,22 +75,22 @@ public class CannonDragAndDrop : MonoBehaviour {
         int count = 0;
         foreach(Vector3 v in cannonPos)
         {
-            GameObject temp = new GameObject("_" + count + "cannonPos");
-            temp.transform.position = v;
-            temp.transform.up = v;
-            temp.layer = LayerMask.NameToLayer("CustomizeCannon");
-            CircleCollider2D col = temp.AddComponent<CircleCollider2D>();
+            GameObject slotObj = new GameObject("_" + count + "cannonPos");
+            slotObj.transform.position = v;
+            slotObj.transform.up = v;
+            slotObj.layer = LayerMask.NameToLayer("CustomizeCannon");
+            CircleCollider2D col = slotObj.AddComponent<CircleCollider2D>();
             col.radius = 0.15f;
             col.offset = new Vector2(0, 0.07f);
             col.isTrigger = true;
 
             colList.Add(col);
 
-            SpriteRenderer renderer = temp.AddComponent<SpriteRenderer>();
+            SpriteRenderer renderer = slotObj.AddComponent<SpriteRenderer>();
             renderer.sortingLayerName = "Planet";
             renderer.sortingOrder = 10;
             rendererList.Insert(count, renderer);
-            objList.Insert(count, temp);
+            objList.Insert(count, slotObj);
 
             count++;
         }
@@ -102,17 +102,17 @@ public class CannonDragAndDrop : MonoBehaviour {
 
         if (custoBtns != null)
         {
-            foreach(CustomizeBtnCheck temp in custoBtns)
+            foreach(CustomizeBtnCheck btn in custoBtns)
             {
-                temp.dragDrop = this;
+                btn.dragDrop = this;
             }
         }
 
-        canvasRect = new Vector2(canvasRectransform.rect.width, canvasRectransform.rect.height);
+        canvasSize = new Vector2(canvasRectransform.rect.width, canvasRectransform.rect.height);
 
     }
 
-    Vector2 canvasRect;
+    Vector2 canvasSize;
     public RectTransform canvasRectransform;
 
     bool isTouchButton;
@@ -173,7 +173,7 @@ public class CannonDragAndDrop : MonoBehaviour {
                 if (UICamera)
                 {
                     Vector3 touchViewportPos = UICamera.ScreenToViewportPoint(touch.position);
-                    Vector3 myPos = new Vector3(canvasRect.x * touchViewportPos.x, canvasRect.y * touchViewportPos.y, 0.0f);
+                    Vector3 myPos = new Vector3(canvasSize.x * touchViewportPos.x, canvasSize.y * touchViewportPos.y, 0.0f);
                     targetSpriteTrans2.anchoredPosition3D = myPos;
                 }
             }
@@ -207,12 +207,12 @@ public class CannonDragAndDrop : MonoBehaviour {
 
                 if (colList.Contains(col))
                 {
-                    int num = colList.IndexOf(col);
-                    Debug.Log("num: " + num);
+                    int slotIndex = colList.IndexOf(col);
+                    Debug.Log("num: " + slotIndex);
                     
-                    if (num != -1)
+                    if (slotIndex != -1)
                     {
-                            myPlanet.InsertTurret(spawnType, num);
+                            myPlanet.InsertTurret(spawnType, slotIndex);
                             UIManager.Instance.TutorialOff();
                             AudioManager.Instance.PlaySFX("ui_turret_set");
                     }
@@ -233,9 +233,9 @@ public class CannonDragAndDrop : MonoBehaviour {
 
     void RefreshDragDrop()
     {
-        foreach(ScrollObject temp in scrollObjs)
+        foreach(ScrollObject scrollObj in scrollObjs)
         {
-            temp.RefreshCanDragDrop();
+            scrollObj.RefreshCanDragDrop();
         }
     }
 
@@ -244,13 +244,13 @@ public class CannonDragAndDrop : MonoBehaviour {
         AudioManager.Instance.PlaySFX("ui_turret_select2");
         if (obj is CustomizeBtnCheck)
         {
-            CustomizeBtnCheck temp = obj as CustomizeBtnCheck;
-            spawnType = temp.myTurretType;
+            CustomizeBtnCheck btn = obj as CustomizeBtnCheck;
+            spawnType = btn.myTurretType;
             isCanDelete = false;
         }else if (obj is PlanetObject)
         {
-            PlanetObject temp = obj as PlanetObject;
-            spawnType = temp.myTurretType;
+            PlanetObject po = obj as PlanetObject;
+            spawnType = po.myTurretType;
             isCanDelete = true;
         }
 
@@ -370,9 +370,9 @@ public class CannonDragAndDrop : MonoBehaviour {
             rendererList[i].sprite = null;
             rendererList[i].color = Color.white;
         }
-        foreach (GameObject temp in objList)
+        foreach (GameObject slotObj in objList)
         {
-            temp.SetActive(false);
+            slotObj.SetActive(false);
         }
     }
 }

@@ -89,21 +89,21 @@ public class EnemyHealth : MonoBehaviour
         }
         else
         {
-            int num = 1;
+            int effectiveWave = 1;
             switch(GameManager.Instance.gameMode)
             {
                 case EGAMEMODE.NORMALMODE:
-                num = (int)GameManager.Instance.WaveNum;
+                effectiveWave = (int)GameManager.Instance.WaveNum;
                 break;
                 case EGAMEMODE.INFINITYMODE:
-                num = (int)GameManager.Instance.WaveNum+20;
+                effectiveWave = (int)GameManager.Instance.WaveNum+20;
                 break;
             }
 
             GameManager.Instance.AddCoinEffect(transform.position);
 
-            PlayerInfo.Instance.AddCoin(Random.Range(180,230) * num, false);
-            PlayerInfo.Instance.AddScore(num*2500);
+            PlayerInfo.Instance.AddCoin(Random.Range(180,230) * effectiveWave, false);
+            PlayerInfo.Instance.AddScore(effectiveWave*2500);
            
         }
 
@@ -124,26 +124,26 @@ public class EnemyHealth : MonoBehaviour
 
         if(enemy.myEnemyType == EENEMYTYPE.UNIQUEBOSS)
         {
-            var u1 = GetComponent<EnemyUniqueRotate>();
-            if(u1 != null)
+            var uniqueRotate = GetComponent<EnemyUniqueRotate>();
+            if(uniqueRotate != null)
             {
-                u1.Die();
+                uniqueRotate.Die();
                 enemy.isDie = true;
             }
             else
             {
-                var u2 = GetComponent<EnemyHead>();
-                if(u2 != null)
+                var enemyHead = GetComponent<EnemyHead>();
+                if(enemyHead != null)
                 {
-                    u2.Die();
+                    enemyHead.Die();
                     enemy.isDie = true;
                 }
                 else
                 {
-                    var u3 = GetComponent<EnemyUniqueMine>();
-                    if(u3 != null)
+                    var uniqueMine = GetComponent<EnemyUniqueMine>();
+                    if(uniqueMine != null)
                     {
-                        u3.Die();
+                        uniqueMine.Die();
                         enemy.isDie = true;
                     }
                 }
@@ -188,9 +188,9 @@ public class EnemyHealth : MonoBehaviour
             gameObject.SetActive(false);
         }
     }
-    public void JustDisppear(bool temp = false)
+    public void JustDisppear(bool removeFromSpawner = false)
     {
-        if(temp)
+        if(removeFromSpawner)
         {
             EnemySpawnManager.Instance.RemoveSpawnEnemy(this, false);
             

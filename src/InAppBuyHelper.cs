@@ -165,16 +165,16 @@ public class InAppBuyHelper : MonoBehaviour
 
         if (isLevel2Package)
         {
-            int nextLevel = 1;
+            int level = 1;
 
             if (PlayerInfo.Instance.myData.guideSingle_IsHave)
             {
                 missileUpgrade.SetActive(true);
                 missileGet.SetActive(false);
-                nextLevel = (int)PlayerInfo.Instance.myData.guideSingle_Level;
-                missileLevelText.text = "Lv. " + nextLevel;
-                nextLevel = nextLevel + 5;
-                missileNextText.text = "Lv. " + nextLevel;
+                level = PlayerInfo.Instance.myData.guideSingle_Level;
+                missileLevelText.text = "Lv. " + level;
+                level = level + 5;
+                missileNextText.text = "Lv. " + level;
             }
             else
             {
@@ -186,10 +186,10 @@ public class InAppBuyHelper : MonoBehaviour
             {
                 multiMissileUpgrade.SetActive(true);
                 multiMissileGet.SetActive(false);
-                nextLevel = (int)PlayerInfo.Instance.myData.guideMultiple_Level;
-                multiMissileLevelText.text = "Lv. " + nextLevel;
-                nextLevel = nextLevel + 5;
-                multiMissileNextText.text = "Lv. " + nextLevel;
+                level = PlayerInfo.Instance.myData.guideMultiple_Level;
+                multiMissileLevelText.text = "Lv. " + level;
+                level = level + 5;
+                multiMissileNextText.text = "Lv. " + level;
             }
             else
             {
@@ -201,10 +201,10 @@ public class InAppBuyHelper : MonoBehaviour
             {
                 freezerUpgrade.SetActive(true);
                 freezerGet.SetActive(false);
-                nextLevel = (int)PlayerInfo.Instance.myData.iceSlow_Level;
-                freezerLevelText.text = "Lv. " + nextLevel;
-                nextLevel = nextLevel + 5;
-                freezerNextText.text = "Lv. " + nextLevel;
+                level = PlayerInfo.Instance.myData.iceSlow_Level;
+                freezerLevelText.text = "Lv. " + level;
+                level = level + 5;
+                freezerNextText.text = "Lv. " + level;
             }
             else
             {
@@ -216,10 +216,10 @@ public class InAppBuyHelper : MonoBehaviour
             {
                 drillUpgrade.SetActive(true);
                 drillGet.SetActive(false);
-                nextLevel = (int)PlayerInfo.Instance.myData.drill_Level;
-                drillLevelText.text = "Lv. " + nextLevel;
-                nextLevel = nextLevel + 5;
-                drillNextText.text = "Lv. " + nextLevel;
+                level = PlayerInfo.Instance.myData.drill_Level;
+                drillLevelText.text = "Lv. " + level;
+                level = level + 5;
+                drillNextText.text = "Lv. " + level;
             }
             else
             {
@@ -231,10 +231,10 @@ public class InAppBuyHelper : MonoBehaviour
             {
                 venusUpgrade.SetActive(true);
                 venusGet.SetActive(false);
-                nextLevel = (int)PlayerInfo.Instance.myData.flyTrap_Level;
-                venusLevelText.text = "Lv. " + nextLevel;
-                nextLevel = nextLevel + 5;
-                venusNextText.text = "Lv. " + nextLevel;
+                level = PlayerInfo.Instance.myData.flyTrap_Level;
+                venusLevelText.text = "Lv. " + level;
+                level = level + 5;
+                venusNextText.text = "Lv. " + level;
             }
             else
             {
@@ -246,10 +246,10 @@ public class InAppBuyHelper : MonoBehaviour
             {
                 explosionUpgrade.SetActive(true);
                 explosionGet.SetActive(false);
-                nextLevel = (int)PlayerInfo.Instance.myData.airExplo_Level;
-                explosionLevelText.text = "Lv. " + nextLevel;
-                nextLevel = nextLevel + 5;
-                explosionNextText.text = "Lv. " + nextLevel;
+                level = PlayerInfo.Instance.myData.airExplo_Level;
+                explosionLevelText.text = "Lv. " + level;
+                level = level + 5;
+                explosionNextText.text = "Lv. " + level;
             }
             else
             {
@@ -261,10 +261,10 @@ public class InAppBuyHelper : MonoBehaviour
             {
                 damagingUpgrade.SetActive(true);
                 damagingGet.SetActive(false);
-                nextLevel = (int)PlayerInfo.Instance.myData.airDot_Level;
-                damagingLevelText.text = "Lv. " + nextLevel;
-                nextLevel = nextLevel + 5;
-                damagingNextText.text = "Lv. " + nextLevel;
+                level = PlayerInfo.Instance.myData.airDot_Level;
+                damagingLevelText.text = "Lv. " + level;
+                level = level + 5;
+                damagingNextText.text = "Lv. " + level;
             }
             else
             {
@@ -276,10 +276,10 @@ public class InAppBuyHelper : MonoBehaviour
             {
                 EMPUpgrade.SetActive(true);
                 EMPGet.SetActive(false);
-                nextLevel = (int)PlayerInfo.Instance.myData.crowdControl_Level;
-                EMPLevelText.text = "Lv. " + nextLevel;
-                nextLevel = nextLevel + 5;
-                EMPNextText.text = "Lv. " + nextLevel;
+                level = PlayerInfo.Instance.myData.crowdControl_Level;
+                EMPLevelText.text = "Lv. " + level;
+                level = level + 5;
+                EMPNextText.text = "Lv. " + level;
             }
             else
             {
@@ -291,10 +291,10 @@ public class InAppBuyHelper : MonoBehaviour
             {
                 gravityUpgrade.SetActive(true);
                 gravityGet.SetActive(false);
-                nextLevel = (int)PlayerInfo.Instance.myData.gravity_Level;
-                gravityLevelText.text = "Lv. " + nextLevel;
-                nextLevel = nextLevel + 5;
-                gravityNextText.text = "Lv. " + nextLevel;
+                level = PlayerInfo.Instance.myData.gravity_Level;
+                gravityLevelText.text = "Lv. " + level;
+                level = level + 5;
+                gravityNextText.text = "Lv. " + level;
             }
             else
             {
@@ -305,16 +305,16 @@ public class InAppBuyHelper : MonoBehaviour
 
         if (isLevel3Package)
         {
-            int nextLevel = 1;
+            int level = 1;
 
             if (PlayerInfo.Instance.myData.pass_IsHave)
             {
                 ghostwaveUpgrade.SetActive(true);
                 ghostwaveGet.SetActive(false);
-                nextLevel = (int)PlayerInfo.Instance.myData.pass_Level;
-                ghostwaveLevelText.text = "Lv. " + nextLevel;
-                nextLevel = nextLevel + 5;
-                ghostwaveNextText.text = "Lv. " + nextLevel;
+                level = PlayerInfo.Instance.myData.pass_Level;
+                ghostwaveLevelText.text = "Lv. " + level;
+                level = level + 5;
+                ghostwaveNextText.text = "Lv. " + level;
             }
             else
             {
@@ -326,10 +326,10 @@ public class InAppBuyHelper : MonoBehaviour
             {
                 energyLaserUpgrade.SetActive(true);
                 energyLaserGet.SetActive(false);
-                nextLevel = (int)PlayerInfo.Instance.myData.smite_Level;
-                energyLaserLevelText.text = "Lv. " + nextLevel;
-                nextLevel = nextLevel + 5;
-                energyLaserNextText.text = "Lv. " + nextLevel;
+                level = PlayerInfo.Instance.myData.smite_Level;
+                energyLaserLevelText.text = "Lv. " + level;
+                level = level + 5;
+                energyLaserNextText.text = "Lv. " + level;
             }
             else
             {
@@ -341,10 +341,10 @@ public class InAppBuyHelper : MonoBehaviour
             {
                 shockwaveUpgrade.SetActive(true);
                 shockwaveGet.SetActive(false);
-                nextLevel = (int)PlayerInfo.Instance.myData.airbomb_Level;
-                shockwaveLevelText.text = "Lv. " + nextLevel;
-                nextLevel = nextLevel + 5;
-                shockwaveNextText.text = "Lv. " + nextLevel;
+                level = PlayerInfo.Instance.myData.airbomb_Level;
+                shockwaveLevelText.text = "Lv. " + level;
+                level = level + 5;
+                shockwaveNextText.text = "Lv. " + level;
             }
             else
             {
@@ -355,16 +355,16 @@ public class InAppBuyHelper : MonoBehaviour
 
         if (isLevel2_5Package)
         {
-            int nextLevel = 1;
+            int level = 1;
 
             if (PlayerInfo.Instance.myData.mine_IsHave)
             {
                 mineUpgrade.SetActive(true);
                 mineGet.SetActive(false);
-                nextLevel = (int)PlayerInfo.Instance.myData.mine_Level;
-                mineLevelText.text = "Lv. " + nextLevel;
-                nextLevel = nextLevel + 5;
-                mineNextText.text = "Lv. " + nextLevel;
+                level = PlayerInfo.Instance.myData.mine_Level;
+                mineLevelText.text = "Lv. " + level;
+                level = level + 5;
+                mineNextText.text = "Lv. " + level;
             }
             else
             {
@@ -376,10 +376,10 @@ public class InAppBuyHelper : MonoBehaviour
             {
                 flameThrowerUpgrade.SetActive(true);
                 flameThrowerGet.SetActive(false);
-                nextLevel = (int)PlayerInfo.Instance.myData.flame_Level;
-                flameThrowerLevelText.text = "Lv. " + nextLevel;
-                nextLevel = nextLevel + 5;
-                flameThrowerNextText.text = "Lv. " + nextLevel;
+                level = PlayerInfo.Instance.myData.flame_Level;
+                flameThrowerLevelText.text = "Lv. " + level;
+                level = level + 5;
+                flameThrowerNextText.text = "Lv. " + level;
             }
             else
             {
@@ -391,10 +391,10 @@ public class InAppBuyHelper : MonoBehaviour
             {
                 podLaserUpgrade.SetActive(true);
                 podLaserGet.SetActive(false);
-                nextLevel = (int)PlayerInfo.Instance.myData.rotateLaser_Level;
-                podLaserLevelText.text = "Lv. " + nextLevel;
-                nextLevel = nextLevel + 5;
-                podLaserNextText.text = "Lv. " + nextLevel;
+                level = PlayerInfo.Instance.myData.rotateLaser_Level;
+                podLaserLevelText.text = "Lv. " + level;
+                level = level + 5;
+                podLaserNextText.text = "Lv. " + level;
             }
             else
             {

@@ -59,9 +59,9 @@ public class Planet : MonoBehaviour
         myObjects = GetComponentsInChildren<PlanetObject>();
 
         weaponTrans = transform.FindChild("Weapons");
-        foreach (ETURRET enumValue in PlayerInfo.Instance.myData.turrets)
+        foreach (ETURRET turretType in PlayerInfo.Instance.myData.turrets)
         {
-            switch (enumValue)
+            switch (turretType)
             {
                 case ETURRET.NONE:
                     planetList.Add(null);
@@ -303,9 +303,9 @@ public class Planet : MonoBehaviour
 
         for (int i = 0; i < 8; i++)
         {
-            Vector3 playerVector = new Vector3(Mathf.Cos(((360 - deg) * i + 90.0f) * Mathf.Deg2Rad), Mathf.Sin(((360 - deg) * i + 90.0f) * Mathf.Deg2Rad), 0);
-            RaycastHit2D curCollider = Physics2D.Raycast(playerVector, -playerVector, 10, layerMask);
-            rayPoints[i] = curCollider.point;
+            Vector3 dir = new Vector3(Mathf.Cos(((360 - deg) * i + 90.0f) * Mathf.Deg2Rad), Mathf.Sin(((360 - deg) * i + 90.0f) * Mathf.Deg2Rad), 0);
+            RaycastHit2D hit = Physics2D.Raycast(dir, -dir, 10, layerMask);
+            rayPoints[i] = hit.point;
         }
 
         RePositionPlanetObjects();
@@ -321,15 +321,15 @@ public class Planet : MonoBehaviour
     }
     public int GetTurretObjectCount()
     {
-        int num = 0;
-        foreach (PlanetObject par in planetList)
+        int count = 0;
+        foreach (PlanetObject po in planetList)
         {
-            if (par)
+            if (po)
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
     private void Die()
     {

@@ -51,16 +51,16 @@ public class RedPackHotTimePopup : MonoBehaviour
 
     private void TextRefresh()
     {
-        int nextLevel = 1;
+        int level = 1;
 
         if (PlayerInfo.Instance.myData.mine_IsHave)
         {
             mineUpgrade.SetActive(true);
             mineGet.SetActive(false);
-            nextLevel = (int)PlayerInfo.Instance.myData.mine_Level;
-            mineLevelText.text = "Lv. " + nextLevel;
-            nextLevel = nextLevel + 5;
-            mineNextText.text = "Lv. " + nextLevel;
+            level = PlayerInfo.Instance.myData.mine_Level;
+            mineLevelText.text = "Lv. " + level;
+            level = level + 5;
+            mineNextText.text = "Lv. " + level;
         }
         else
         {
@@ -72,10 +72,10 @@ public class RedPackHotTimePopup : MonoBehaviour
         {
             flameThrowerUpgrade.SetActive(true);
             flameThrowerGet.SetActive(false);
-            nextLevel = (int)PlayerInfo.Instance.myData.flame_Level;
-            flameThrowerLevelText.text = "Lv. " + nextLevel;
-            nextLevel = nextLevel + 5;
-            flameThrowerNextText.text = "Lv. " + nextLevel;
+            level = PlayerInfo.Instance.myData.flame_Level;
+            flameThrowerLevelText.text = "Lv. " + level;
+            level = level + 5;
+            flameThrowerNextText.text = "Lv. " + level;
         }
         else
         {
@@ -87,10 +87,10 @@ public class RedPackHotTimePopup : MonoBehaviour
         {
             podLaserUpgrade.SetActive(true);
             podLaserGet.SetActive(false);
-            nextLevel = (int)PlayerInfo.Instance.myData.rotateLaser_Level;
-            podLaserLevelText.text = "Lv. " + nextLevel;
-            nextLevel = nextLevel + 5;
-            podLaserNextText.text = "Lv. " + nextLevel;
+            level = PlayerInfo.Instance.myData.rotateLaser_Level;
+            podLaserLevelText.text = "Lv. " + level;
+            level = level + 5;
+            podLaserNextText.text = "Lv. " + level;
         }
         else
         {

@@ -73,67 +73,65 @@ public class SocialPlatformManager : MonoBehaviour
 
     public void ScoreReport()
     {
-        int score = (int)PlayerInfo.Instance.score;
+        int score = PlayerInfo.Instance.score;
         LeaderBoardReport(score);
     }
 
     public void ScoreWaveReport()
     {
-        int score = (int)GameManager.Instance.WaveNum;
-        LeaderBoardWaveReport(score);
+        LeaderBoardWaveReport(GameManager.Instance.WaveNum);
     }
 
     public void ScoreTimeReport()
     {
-        float score = PlayerInfo.Instance.myData.myClearTime;
-        LeaderBoardReportTime(score, 3);   
+        LeaderBoardReportTime(PlayerInfo.Instance.myData.myClearTime, 3);
     }
 
-    public void LeaderBoardReportTime(float score, int demical = 0)
+    public void LeaderBoardReportTime(float score, int decimalPlaces = 0)
     {
-        int dem = 1;
+        int scale = 1;
 
-        for (int i = 0; i < demical; i++)
+        for (int i = 0; i < decimalPlaces; i++)
         {
-            dem *= 10;
+            scale *= 10;
         }
         Debug.Log("LeaderBoard Report Score: " + score);
-        ReportLeaderBoardScore(BEST_TIME_LEADER_BOARD, (long)(score * dem));
+        ReportLeaderBoardScore(BEST_TIME_LEADER_BOARD, (long)(score * scale));
     }
 
-    public void LeaderBoardReport(float score, int demical = 0)
+    public void LeaderBoardReport(float score, int decimalPlaces = 0)
     {
-        int dem = 1;
+        int scale = 1;
 
-        for (int i = 0; i < demical; i++)
+        for (int i = 0; i < decimalPlaces; i++)
         {
-            dem *= 10;
+            scale *= 10;
         }
         Debug.Log("LeaderBoard Report Score: " + score);
-        ReportLeaderBoardScore(HIGH_SCORE_LEADER_BOARD, (long)(score * dem));
+        ReportLeaderBoardScore(HIGH_SCORE_LEADER_BOARD, (long)(score * scale));
     }
-    public void LeaderBoardReport(int score, int demical = 0)
+    public void LeaderBoardReport(int score, int decimalPlaces = 0)
     {
-        int dem = 1;
+        int scale = 1;
 
-        for (int i = 0; i < demical; i++)
+        for (int i = 0; i < decimalPlaces; i++)
         {
-            dem *= 10;
+            scale *= 10;
         }
         Debug.Log("LeaderBoard Report Score: " + score);
-        ReportLeaderBoardScore(HIGH_SCORE_LEADER_BOARD, score * dem);
+        ReportLeaderBoardScore(HIGH_SCORE_LEADER_BOARD, score * scale);
     }
 
-    public void LeaderBoardWaveReport(int score, int demical = 0)
+    public void LeaderBoardWaveReport(int score, int decimalPlaces = 0)
     {
-        int dem = 1;
+        int scale = 1;
 
-        for (int i = 0; i < demical; i++)
+        for (int i = 0; i < decimalPlaces; i++)
         {
-            dem *= 10;
+            scale *= 10;
         }
         Debug.Log("LeaderBoard Report Score: " + score);
-        ReportLeaderBoardScore(BEST_WAVE_LEADER_BOARD, score * dem);
+        ReportLeaderBoardScore(BEST_WAVE_LEADER_BOARD, score * scale);
     }
 
     public void ReportLeaderBoardScore(string leaderboardID, long score)

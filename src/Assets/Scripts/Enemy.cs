@@ -268,7 +268,6 @@ public class Enemy : MonoBehaviour {
 	IEnumerator MoveRotateCorou( bool rotateCW, float waitTime, float rotPerSec )
 	{
 		float totalTime = 0f;
-		float waitDuration = waitTime;
 
 		float rotValue = 0f;
 
@@ -286,7 +285,7 @@ public class Enemy : MonoBehaviour {
 		{
 			totalTime += Time.deltaTime;
 
-			if( totalTime >= waitDuration && rotTotalTime < rotDuration )
+			if( totalTime >= waitTime && rotTotalTime < rotDuration )
 			{
 				rotTotalTime += Time.deltaTime;
 				if( rotateCW )		modelTrans.Rotate( 0f, 0f, -rotPerSec );
@@ -620,13 +619,13 @@ public class Enemy : MonoBehaviour {
 	{
 		WaitForSeconds wait = new WaitForSeconds( 0.3f );
 
-		Camera temp = Camera.main;
+		Camera mainCamera = Camera.main;
 
 		while( true )
 		{
-			Vector3 screenPoint = temp.WorldToScreenPoint( transform.position );
+			Vector3 screenPoint = mainCamera.WorldToScreenPoint( transform.position );
 
-			if( (screenPoint.x < -200f) || (screenPoint.y < -200f ) || (screenPoint.x > temp.pixelWidth + 200) || (screenPoint.y > temp.pixelHeight + 200) )
+			if( (screenPoint.x < -200f) || (screenPoint.y < -200f ) || (screenPoint.x > mainCamera.pixelWidth + 200) || (screenPoint.y > mainCamera.pixelHeight + 200) )
 			{
 				enemyHealth.JustDisppear( true );
 				yield break;

@@ -72,13 +72,11 @@ public class GameManager : MonoBehaviour
 
 	public void AddDamageText(Vector3 pos, Quaternion rot, float damage)
 	{
-		GameObject gameObject;
-		bool flag = ObjectPoolManager.TryGetNextObject("DamageText", pos + new Vector3(UnityEngine.Random.Range(-0.25f, 0.25f), UnityEngine.Random.Range(0f, 0.25f), 0f), rot, out gameObject);
-		if (flag)
+		GameObject damageTextObj;
+		if (ObjectPoolManager.TryGetNextObject("DamageText", pos + new Vector3(UnityEngine.Random.Range(-0.25f, 0.25f), UnityEngine.Random.Range(0f, 0.25f), 0f), rot, out damageTextObj))
 		{
-			gameObject.transform.localScale = Vector3.one;
-			DamageText component = gameObject.GetComponent<DamageText>();
-			component.SetText(damage);
+			damageTextObj.transform.localScale = Vector3.one;
+			damageTextObj.GetComponent<DamageText>().SetText(damage);
 		}
 	}
 
@@ -106,14 +104,13 @@ public class GameManager : MonoBehaviour
 		UIManager.Instance.SetWaveText(this.WaveNum);
 		if (!EnemySpawnManager.Instance.isSpawnUniqueBoss)
 		{
-			int num = this.WaveNum % EnemySpawnManager.Instance.UniqueBossIntervalCount;
-			if (num == 0 && this.WaveNum != 0)
+			if (this.WaveNum % EnemySpawnManager.Instance.UniqueBossIntervalCount == 0 && this.WaveNum != 0)
 			{
 				this.bossFollowBar.SetFillAmount(1f);
 			}
 			else
 			{
-				this.bossFollowBar.SetFillAmount((float)(this.WaveNum % EnemySpawnManager.Instance.UniqueBossIntervalCount) / (float)EnemySpawnManager.Instance.UniqueBossIntervalCount);
+				this.bossFollowBar.SetFillAmount((float)(this.WaveNum % EnemySpawnManager.Instance.UniqueBossIntervalCount) / EnemySpawnManager.Instance.UniqueBossIntervalCount);
 			}
 			this.waveText.text = "WAVE";
 			this.waveNumText.text = this.WaveNum.ToString();
@@ -146,16 +143,16 @@ public class GameManager : MonoBehaviour
 			this.nowGameTime += Time.deltaTime;
 			this.sb.Length = 0;
 			float f = this.nowGameTime;
-			int num = (int)(f / 60f);
+			int minutes = (int)(f / 60f);
 			f %= 60f;
-			int num2 = (int)f;
+			int seconds = (int)f;
 			f -= (int)(f % 60f);
-			int num3 = (int)(f * 100f);
-			this.sb.Append(num.ToString("D2"));
+			int hundredths = (int)(f * 100f);
+			this.sb.Append(minutes.ToString("D2"));
 			this.sb.Append(":");
-			this.sb.Append(num2.ToString("D2"));
+			this.sb.Append(seconds.ToString("D2"));
 			this.sb.Append(".");
-			this.sb.Append(num3.ToString("D2"));
+			this.sb.Append(hundredths.ToString("D2"));
 			UIManager.Instance.SetMainGameTextTime(this.sb.ToString());
 		}
 	}
@@ -177,7 +174,7 @@ public class GameManager : MonoBehaviour
 		yield return null;
 		if (!EnemySpawnManager.Instance.isSpawnUniqueBoss && this.bossFollowBar)
 		{
-			this.bossFollowBar.SetFillAmount((float)(int)this.WaveNum / (float)EnemySpawnManager.Instance.UniqueBossIntervalCount);
+			this.bossFollowBar.SetFillAmount((float)(int)this.WaveNum / EnemySpawnManager.Instance.UniqueBossIntervalCount);
 		}
 		yield break;
 	}

@@ -38,10 +38,10 @@ public class ObjectPoolManager : MonoBehaviour
 	{
 		ObjectPoolManager.sInstance = this;
 		this.objectPoolTable = new Dictionary<string, EZObjectPool>();
-		EZObjectPool[] componentsInChildren = base.GetComponentsInChildren<EZObjectPool>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		EZObjectPool[] pools = base.GetComponentsInChildren<EZObjectPool>();
+		for (int i = 0; i < pools.Length; i++)
 		{
-			this.objectPoolTable.Add(componentsInChildren[i].PoolName, componentsInChildren[i]);
+			this.objectPoolTable.Add(pools[i].PoolName, pools[i]);
 		}
 	}
 
