@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 5-7: the unique bosses (rotate, snake, charger), their rules per mode, and infinity rounds.</summary>
+/// <summary>The unique bosses (rotate, snake, charger), their rules per mode, and infinity rounds.</summary>
 public class BossTests
 {
     static GameManager Game => GameManager.Instance;

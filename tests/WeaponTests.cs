@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 8: each weapon alone on the planet, a round started with the play button, its effect on the enemies
+/// <summary>Each weapon alone on the planet, a round started with the play button, its effect on the enemies
 /// (wave 1: normal enemies have 10 hp, 220 in infinity mode; a kill gives 50 score and 3-4 coins).</summary>
 public class WeaponTests
 {
