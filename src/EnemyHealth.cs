@@ -93,10 +93,10 @@ public class EnemyHealth : MonoBehaviour
             switch(GameManager.Instance.gameMode)
             {
                 case EGAMEMODE.NORMALMODE:
-                effectiveWave = (int)GameManager.Instance.WaveNum;
+                effectiveWave = GameManager.Instance.WaveNum;
                 break;
                 case EGAMEMODE.INFINITYMODE:
-                effectiveWave = (int)GameManager.Instance.WaveNum+20;
+                effectiveWave = GameManager.Instance.WaveNum+20;
                 break;
             }
 

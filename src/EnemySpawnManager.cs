@@ -977,7 +977,7 @@ public class EnemySpawnManager : MonoBehaviour
 			totalTime += Time.fixedDeltaTime;
 			if (totalTime >= intervalTime)
 			{
-				int waveNum = (int)GameManager.Instance.WaveNum;
+				int waveNum = GameManager.Instance.WaveNum;
 				totalTime -= intervalTime;
 				int patternIndex = UnityEngine.Random.Range(0, 13);
 				if (waveNum == 1)
@@ -1084,7 +1084,7 @@ public class EnemySpawnManager : MonoBehaviour
 		{
 			yield break;
 		}
-		int waveNum = (int)GameManager.Instance.WaveNum;
+		int waveNum = GameManager.Instance.WaveNum;
 		int maxEnemyCount = 150;
 		WaitForSeconds wait;
 		switch (GameManager.Instance.gameMode)
@@ -1159,13 +1159,13 @@ public class EnemySpawnManager : MonoBehaviour
 		switch (GameManager.Instance.gameMode)
 		{
 		case EGAMEMODE.NORMALMODE:
-			enemyHealth.SetHp((int)GameManager.Instance.WaveNum * 10);
+			enemyHealth.SetHp(GameManager.Instance.WaveNum * 10);
 			break;
 		case EGAMEMODE.INFINITYMODE:
 		{
-			int tier = (int)GameManager.Instance.WaveNum / 10 + 1;
+			int tier = GameManager.Instance.WaveNum / 10 + 1;
 			int hpPerWave = tier * 20;
-			enemyHealth.SetHp((int)GameManager.Instance.WaveNum * hpPerWave + 200);
+			enemyHealth.SetHp(GameManager.Instance.WaveNum * hpPerWave + 200);
 			break;
 		}
 		}
@@ -1180,7 +1180,7 @@ public class EnemySpawnManager : MonoBehaviour
 
 	private IEnumerator SpawnBossCorou()
 	{
-		int waveNum = (int)GameManager.Instance.WaveNum;
+		int waveNum = GameManager.Instance.WaveNum;
 		switch (GameManager.Instance.gameMode)
 		{
 		case EGAMEMODE.NORMALMODE:
@@ -1254,13 +1254,13 @@ public class EnemySpawnManager : MonoBehaviour
 				switch (GameManager.Instance.gameMode)
 				{
 				case EGAMEMODE.NORMALMODE:
-					enemyHealth.SetHp((int)GameManager.Instance.WaveNum * 250 * 8);
+					enemyHealth.SetHp(GameManager.Instance.WaveNum * 250 * 8);
 					break;
 				case EGAMEMODE.INFINITYMODE:
 				{
-					int tier = (int)GameManager.Instance.WaveNum / 10 + 1;
+					int tier = GameManager.Instance.WaveNum / 10 + 1;
 					int hpPerWave = tier * 20;
-					enemyHealth.SetHp(((int)GameManager.Instance.WaveNum * hpPerWave + 200) * 25 * 8);
+					enemyHealth.SetHp((GameManager.Instance.WaveNum * hpPerWave + 200) * 25 * 8);
 					break;
 				}
 				}
@@ -1278,13 +1278,13 @@ public class EnemySpawnManager : MonoBehaviour
 				switch (GameManager.Instance.gameMode)
 				{
 				case EGAMEMODE.NORMALMODE:
-					enemyHealth.SetHp((int)GameManager.Instance.WaveNum * 250);
+					enemyHealth.SetHp(GameManager.Instance.WaveNum * 250);
 					break;
 				case EGAMEMODE.INFINITYMODE:
 				{
-					int tier = (int)GameManager.Instance.WaveNum / 10 + 1;
+					int tier = GameManager.Instance.WaveNum / 10 + 1;
 					int hpPerWave = tier * 20;
-					enemyHealth.SetHp(((int)GameManager.Instance.WaveNum * hpPerWave + 200) * 25);
+					enemyHealth.SetHp((GameManager.Instance.WaveNum * hpPerWave + 200) * 25);
 					break;
 				}
 				}

@@ -648,7 +648,7 @@ public class Planet : MonoBehaviour
     }
     public void RefreshPlanet()
     {
-        planetMaxHp = 100 + ((int)PlayerInfo.Instance.myData.planet_Level - 1) * 10;
+        planetMaxHp = 100 + (PlayerInfo.Instance.myData.planet_Level - 1) * 10;
         planetHp = planetMaxHp;
         SetHp();
 
