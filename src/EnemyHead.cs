@@ -32,7 +32,6 @@ public class EnemyHead : EnemySnake
 		eyeTrans.localPosition = Vector3.zero;
 		foreach(var obj in planetObjs) obj.gameObject.SetActive (true);
 		if(spriteRenderer) spriteRenderer.color = Color.white;
-        StartCoroutine(FollowEyeToPlanet());
         StartCoroutine(MoveWait());
 	}
     IEnumerator MoveWait()

@@ -134,7 +134,6 @@ public class EnemySpawnManager : MonoBehaviour
 			yield return new WaitUntil(() => !warnObj.activeSelf);
 		}
 		float rotPerSec = UnityEngine.Random.Range(150f, 210f);
-		rotPerSec *= Time.deltaTime;
 		int i = 0;
 		while (i < 8)
 		{
@@ -466,13 +465,14 @@ public class EnemySpawnManager : MonoBehaviour
 					EnemyHealth enemyHealth = newEnemy.GetComponent<EnemyHealth>();
 					this.SetHpZZolEnemy(enemyHealth);
 					this.AddSpawnEnemy(enemyHealth);
+					this.patternEnemySpawnCount++;
 				}
-				this.patternEnemySpawnCount++;
 			}
 			spawnPosTrans.Rotate(0f, 0f, 10f);
 			yield return wait;
 			i++;
 		}
+		UnityEngine.Object.Destroy(spawnPosTrans.gameObject);
 		yield break;
 	}
 
@@ -508,13 +508,14 @@ public class EnemySpawnManager : MonoBehaviour
 					EnemyHealth enemyHealth = newEnemy.GetComponent<EnemyHealth>();
 					this.SetHpZZolEnemy(enemyHealth);
 					this.AddSpawnEnemy(enemyHealth);
+					this.patternEnemySpawnCount++;
 				}
-				this.patternEnemySpawnCount++;
 			}
 			spawnPosTrans.Rotate(0f, 0f, 10f);
 			yield return wait;
 			i++;
 		}
+		UnityEngine.Object.Destroy(spawnPosTrans.gameObject);
 		yield break;
 	}
 
@@ -548,6 +549,7 @@ public class EnemySpawnManager : MonoBehaviour
 				EnemyHealth enemyHealth = newEnemy.GetComponent<EnemyHealth>();
 				this.SetHpZZolEnemy(enemyHealth);
 				this.AddSpawnEnemy(enemyHealth);
+				this.patternEnemySpawnCount++;
 			}
 			if (ObjectPoolManager.TryGetNextObject("Enemy", spawnPos, Quaternion.identity, out newEnemy))
 			{
@@ -559,6 +561,7 @@ public class EnemySpawnManager : MonoBehaviour
 				EnemyHealth enemyHealth = newEnemy.GetComponent<EnemyHealth>();
 				this.SetHpZZolEnemy(enemyHealth);
 				this.AddSpawnEnemy(enemyHealth);
+				this.patternEnemySpawnCount++;
 			}
 			if (ObjectPoolManager.TryGetNextObject("Enemy", spawnPos, Quaternion.identity, out newEnemy))
 			{
@@ -570,6 +573,7 @@ public class EnemySpawnManager : MonoBehaviour
 				EnemyHealth enemyHealth = newEnemy.GetComponent<EnemyHealth>();
 				this.SetHpZZolEnemy(enemyHealth);
 				this.AddSpawnEnemy(enemyHealth);
+				this.patternEnemySpawnCount++;
 			}
 			if (ObjectPoolManager.TryGetNextObject("Enemy", spawnPos, Quaternion.identity, out newEnemy))
 			{
@@ -581,12 +585,13 @@ public class EnemySpawnManager : MonoBehaviour
 				EnemyHealth enemyHealth = newEnemy.GetComponent<EnemyHealth>();
 				this.SetHpZZolEnemy(enemyHealth);
 				this.AddSpawnEnemy(enemyHealth);
+				this.patternEnemySpawnCount++;
 			}
-			this.patternEnemySpawnCount += 4;
 			spawnPosTrans.Rotate(0f, 0f, 10f);
 			yield return wait;
 			i++;
 		}
+		UnityEngine.Object.Destroy(spawnPosTrans.gameObject);
 		yield break;
 	}
 
@@ -623,12 +628,13 @@ public class EnemySpawnManager : MonoBehaviour
 					EnemyHealth enemyHealth = newEnemy.GetComponent<EnemyHealth>();
 					this.SetHpZZolEnemy(enemyHealth);
 					this.AddSpawnEnemy(enemyHealth);
+					this.patternEnemySpawnCount++;
 				}
-				this.patternEnemySpawnCount++;
 			}
 			yield return wait;
 			i++;
 		}
+		UnityEngine.Object.Destroy(spawnPosTrans.gameObject);
 		yield break;
 	}
 
@@ -944,6 +950,10 @@ public class EnemySpawnManager : MonoBehaviour
 		foreach (EnemyHealth enemyHealth in this.enemyHealthSet)
 		{
 			enemyHealth.JustDisppear(false);
+			if (enemyHealth.enemy.myEnemyType == EENEMYTYPE.TYPE_04)
+			{
+				this.patternEnemySpawnCount--;
+			}
 		}
 		this.enemyHealthSet.Clear();
 	}

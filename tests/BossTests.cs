@@ -160,6 +160,14 @@ public class BossTests
             Assert.True(tail.transform.position.magnitude > parent.transform.position.magnitude);
         }
         Assert.True(Active("EnemyProjectile") > 0); // the head has no weapons: these are the tails' shots
+
+        // The open eye turns toward the planet one step every other frame.
+        Transform eye = head.transform.Find("LayerEye/Eye");
+        head.transform.position = new Vector3(-5f, 5f, 0f);
+        Vector3 up = eye.up;
+        Engine.Step(Program.Frame);
+        Engine.Step(Program.Frame);
+        Assert.InRange(Vector3.Angle(up, eye.up), 2.5f, 5f);
         Assert.Empty(Engine.Errors);
     }
 

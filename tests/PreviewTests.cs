@@ -37,6 +37,7 @@ public class PreviewTests
         PreviewManager preview = UIManager.Instance.previewManager;
         preview.OnTurret(turret);
         Assert.Equal((kind, figure), (preview.previewInfoBeforeText.text, preview.previewInfoText.text));
+        Assert.Equal(1f, preview.previewInfoBeforeText.color.a); // myColor's 255: opaque
     }
 
     [Fact]

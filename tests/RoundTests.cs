@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -146,6 +147,66 @@ public class RoundTests
         Enemies().First().HurtDamage(1000f);
         TestGame.Run(5f, () => Enemies("EnemyBoss").Any());
         Assert.Single(Enemies("EnemyBoss"));
+    }
+
+    /// <summary>A first round on a planet that outlasts the test, the spawner stopped: only the patterns started here
+    /// (EnemySpawnManager's own, by name) come.</summary>
+    static EnemySpawnManager PatternsAlone(params string[] patterns)
+    {
+        TestGame.Start();
+        PlayerInfo.Instance.myData.planet_Level = 1000;
+        TestGame.Run(3f, () => GameManager.Instance.isGameStart);
+        EnemySpawnManager spawner = EnemySpawnManager.Instance;
+        spawner.AllEnemyDisppear(true);
+        foreach (string pattern in patterns)
+        {
+            typeof(EnemySpawnManager).GetMethod(pattern, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(spawner, null);
+        }
+        return spawner;
+    }
+
+    [Fact]
+    public void PatternsCountOnlyTheEnemiesThePoolGaveAndLeaveNoHelperBehind()
+    {
+        EnemySpawnManager spawner = PatternsAlone("SpawnPatternHurricane12", "SpawnPatternHurricane6", "SpawnPatternHurricane4", "SpawnPatternDirection3");
+        // While the warnings show, all but four of the pool's 60 enemies are taken to stand far off: most spawns fail.
+        while (Enemies().Count() < 56)
+        {
+            ObjectPoolManager.TryGetNextObject("Enemy", new Vector3(100f, 100f, 0f), Quaternion.identity, out GameObject _);
+        }
+        TestGame.Run(8f, () => GameObject.Find("spawnPos") == null);
+
+        Assert.Null(GameObject.Find("spawnPos"));
+        int live = Enemies().Count(e => e.enemy.myEnemyType == EENEMYTYPE.TYPE_04);
+        Assert.True(live > 0);
+        Assert.Equal(live, spawner.patternEnemySpawnCount);
+        spawner.AllEnemyDisppear(false); // as when the unique boss comes
+        Assert.Equal(0, spawner.patternEnemySpawnCount);
+    }
+
+    [Fact]
+    public void RotatingPatternTurnsByTheSecondAtAnyFrameRateAndAnEmpHoldsIt()
+    {
+        PatternsAlone("SpawnPatternRotateRandom");
+        Enemy[] movers = null;
+        TestGame.Run(4f, () => (movers = Enemies().Select(e => e.enemy).ToArray()).Length == 2);
+        movers[1].Emp(1f);
+        Vector3 held = movers[1].transform.position;
+
+        // The frame rate doubles after the spawn: the turn stays 150-210 degrees a second.
+        float fastest = 0f;
+        Vector3 up = movers[0].modelTrans.up;
+        for (int i = 0; i < 240 && movers[0].gameObject.activeSelf; i++)
+        {
+            Engine.Step(1f / 60f);
+            fastest = Mathf.Max(fastest, Vector3.Angle(up, movers[0].modelTrans.up) * 60f);
+            up = movers[0].modelTrans.up;
+            if (i == 30)
+            {
+                Assert.Equal(held, movers[1].transform.position);
+            }
+        }
+        Assert.InRange(fastest, 149f, 211f);
     }
 
     [Fact]

@@ -283,13 +283,14 @@ public class Enemy : MonoBehaviour {
 
 		while( true )
 		{
+			if( isMovePause )	{ yield return null; continue; }
 			totalTime += Time.deltaTime;
 
 			if( totalTime >= waitTime && rotTotalTime < rotDuration )
 			{
 				rotTotalTime += Time.deltaTime;
-				if( rotateCW )		modelTrans.Rotate( 0f, 0f, -rotPerSec );
-				else				modelTrans.Rotate( 0f, 0f, rotPerSec );
+				if( rotateCW )		modelTrans.Rotate( 0f, 0f, -rotPerSec * Time.deltaTime );
+				else				modelTrans.Rotate( 0f, 0f, rotPerSec * Time.deltaTime );
 			}
 
 			float nowMoveDelta = moveSpeed * slowRatio * Time.deltaTime;
@@ -303,6 +304,7 @@ public class Enemy : MonoBehaviour {
 	{
 		while( true )
 		{
+			if( isMovePause )	{ yield return null; continue; }
 			float nowMoveDelta = moveSpeed * slowRatio * Time.deltaTime;
 			transform.Translate( moveDir * nowMoveDelta, Space.World );
 			yield return null;
@@ -317,6 +319,7 @@ public class Enemy : MonoBehaviour {
 
 		while( true )
 		{
+			if( isMovePause )	{ yield return null; continue; }
 			totalTime += Time.deltaTime;
 
 			if( totalTime >= intervalTime )
@@ -340,6 +343,7 @@ public class Enemy : MonoBehaviour {
 
 		while( true )
 		{
+			if( isMovePause )	{ yield return null; continue; }
 			totalTime += Time.deltaTime;
 
 			if( totalTime >= intervalTime )
