@@ -41,10 +41,7 @@ public class AirDotObj : MonoBehaviour
         {
             enemyHealth.HurtDamage(damage, true);
 
-            if (!enemyHealthSet.ContainsKey(enemyHealth))
-            {
-                enemyHealthSet.Add(enemyHealth, 0);
-            }
+            enemyHealthSet[enemyHealth] = 0;
         }
     }
 

@@ -50,6 +50,7 @@ public class GuideMultiple : PlanetObject
     public override void FireStop()
     {
         StopCoroutine("FireCoroutine");
+        StopCoroutine("Fire");
     }
 
 
@@ -65,7 +66,7 @@ public class GuideMultiple : PlanetObject
             {
                 totalTime -= fireCoolTime;
 
-                StartCoroutine(Fire());
+                StartCoroutine("Fire");
 
                 yield return new WaitUntil(() => totalTime == 0f);
             }

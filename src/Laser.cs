@@ -52,10 +52,7 @@ public class Laser : PlanetObject {
         {
             enemyHealth.HurtDamage(damage, true, null);
             
-            if (!enemyHealthSet.ContainsKey(enemyHealth))
-            {
-                enemyHealthSet.Add(enemyHealth, 0f);
-            }
+            enemyHealthSet[enemyHealth] = 0f;
             
                
         }

@@ -35,6 +35,7 @@ public class Smite : PlanetObject
         damage = 100 + 100 * myLevel;
         enemySet.Clear();
         chargeParticle.SetActive(true);
+        chargeCompleteParticle.SetActive(false);
         shootParticle.SetActive(false);
         laserObj.SetActive(false);
         if (laserEndObj)
@@ -52,6 +53,7 @@ public class Smite : PlanetObject
             shootParticle.SetActive(false);
         }
         chargeParticle.SetActive(true);
+        chargeCompleteParticle.SetActive(false);
         if (laserEndObj)
             laserEndObj.SetActive(false);
         StopCoroutine("CoolTimeCorou");

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -38,6 +39,34 @@ public class PreviewTests
         preview.OnTurret(turret);
         Assert.Equal((kind, figure), (preview.previewInfoBeforeText.text, preview.previewInfoText.text));
         Assert.Equal(1f, preview.previewInfoBeforeText.color.a); // myColor's 255: opaque
+    }
+
+    [Fact]
+    public void RefreshMidShotStartsTheTurretAfresh()
+    {
+        TestGame.StartReturning();
+        PreviewManager preview = UIManager.Instance.previewManager;
+        preview.OnTurret(ETURRET.SMITE);
+        Smite smite = (Smite)preview.turretList.Find(t => t.myTurretType == ETURRET.SMITE);
+        TestGame.Run(3f, () => smite.chargeCompleteParticle.activeSelf);
+        preview.RefreshAfterUpgrade();
+        Assert.False(smite.chargeCompleteParticle.activeSelf);
+        Assert.True(smite.chargeParticle.activeSelf);
+
+        // GuideMultiple's burst of four missiles stops with it: nothing is launched until the next cool time.
+        preview.OnTurret(ETURRET.GUIDED_MULTIPLE);
+        GameObject[] missiles = ObjectPoolManager.Instance.objectPoolTable["ProjectileGuideMulti"].transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
+        TestGame.Run(3f, () => missiles.Any(m => m.activeSelf));
+        preview.RefreshAfterUpgrade();
+        var flying = new HashSet<GameObject>(missiles.Where(m => m.activeSelf));
+        int launched = 0;
+        TestGame.Run(0.5f, () =>
+        {
+            launched += missiles.Count(m => m.activeSelf && !flying.Contains(m));
+            flying = new HashSet<GameObject>(missiles.Where(m => m.activeSelf));
+            return false;
+        });
+        Assert.Equal(0, launched);
     }
 
     [Fact]

@@ -20,6 +20,10 @@ public class RoundTests
         {
             PlayerInfo.Instance.LevelUpPlanet();
         }
+        foreach (ETURRET turret in Eight)
+        {
+            PlayerInfo.Instance.LevelUp(turret);
+        }
         for (int i = 0; i < Eight.Length; i++)
         {
             session.Place(Eight[i], i);

@@ -139,6 +139,31 @@ public class WeaponTests
     }
 
     [Fact]
+    public void LaserTicksAnEnemyBackInTheBeamAfterAFullInterval()
+    {
+        Ready(ETURRET.LASER, StrongPlanet);
+        Session.Press(UIManager.Instance.normalPlayButton);
+        TestGame.Run(1.5f);
+        EnemySpawnManager.Instance.AllEnemyDisppear(true);
+        Transform laser = GameManager.Instance.myPlanet.planetList[0].transform;
+        ObjectPoolManager.TryGetNextObject("Enemy", Vector3.zero, Quaternion.identity, out GameObject target);
+        EnemyHealth health = target.GetComponent<EnemyHealth>();
+        health.SetHp(10000f);
+        float Visit()
+        {
+            float hp = health.hp;
+            target.transform.position = laser.position + laser.up * 3f;
+            TestGame.Run(0.15f);
+            target.transform.position = laser.position + laser.up * 3f + laser.right * 3f;
+            TestGame.Run(0.1f);
+            return hp - health.hp;
+        }
+        // The hit on entering only: 0.15 s is short of a tick (5 a second); back in, the count starts again.
+        Assert.Equal(10f, Visit());
+        Assert.Equal(10f, Visit());
+    }
+
+    [Fact]
     public void ShovePushesBackAndHurts()
     {
         // Infinity: the 220 hp enemy lives through the hit, so the push shows (a 10 hp one dies of the 10).

@@ -112,8 +112,7 @@ public class RotateLaserObj : MonoBehaviour {
         if (enemyHealth != null)
         {
             enemyHealth.HurtDamage(damage, true);
-            if (!enemyHealthSet.ContainsKey(enemyHealth))
-                enemyHealthSet.Add(enemyHealth, 0f);
+            enemyHealthSet[enemyHealth] = 0f;
         }
     }
 

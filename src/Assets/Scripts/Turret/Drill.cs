@@ -55,8 +55,7 @@ public class Drill : PlanetObject
         if (enemyHealth != null)
         {
             enemyHealth.HurtDamage(damage, true);
-            if (!enemyHealthSet.ContainsKey(enemyHealth))
-                enemyHealthSet.Add(enemyHealth, 0f);
+            enemyHealthSet[enemyHealth] = 0f;
         }
     }
 
