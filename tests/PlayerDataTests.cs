@@ -82,6 +82,11 @@ public class PlayerDataTests
         PlayerInfo info = PlayerInfo.Instance;
         for (int i = 0; i < 6; i++)
         {
+            if (i == 3)
+            {
+                TestGame.Restart(); // the starts count across sessions
+                info = PlayerInfo.Instance;
+            }
             Assert.False(info.canWatchRatePopup);
             info.GameStartRatePopupCheck();
         }

@@ -80,9 +80,14 @@ public class PurchaseTests
         ADManager.Instance.ShowRewardedVideo(() => rewards++);
         IronSource.Agent.WatchesToEnd = false;
         ADManager.Instance.ShowRewardedVideo(() => rewards++);
+        // None loaded: the SDK starts again and the video shows once it has loaded.
+        IronSource.Agent.WatchesToEnd = true;
+        IronSource.Agent.AdUnits.Remove(IronSourceAdUnits.REWARDED_VIDEO);
+        ADManager.Instance.ShowRewardedVideo(() => rewards++);
 
-        Assert.Equal(1, rewards);
-        Assert.Equal(2, ADManager.Instance.GetComponent<Percent.Event.PercentTracker>().RewardAdsSeen);
+        Assert.Equal(2, rewards);
+        Assert.Equal(3, IronSource.Agent.RewardedVideosShown);
+        Assert.Equal(3, ADManager.Instance.GetComponent<Percent.Event.PercentTracker>().RewardAdsSeen);
         ADManager.Instance.ShowInterstitialAd();
         Assert.Equal(1, IronSource.Agent.InterstitialsShown);
     }

@@ -152,6 +152,7 @@ public class PlayerInfo : MonoBehaviour {
         if (!watchedRatePopup)
         {
             myGameStartCount++;
+            ObscuredPrefs.SetInt(RATEPOPUPCOUNT, myGameStartCount);
             if (myGameStartCount >=RatePopupCount)
             {
                 canWatchRatePopup = true;

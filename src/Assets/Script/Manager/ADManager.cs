@@ -9,6 +9,7 @@ public class ADManager : MonoBehaviour
 
     private UnityEvent onReward = new UnityEvent();
     private bool isShowBanner = false;   
+    private bool isRewardedVideoRequested = false;
 
     private int inGameSceneIndex = 2;
     int currentSceneIndex = -1;
@@ -177,13 +178,15 @@ public class ADManager : MonoBehaviour
         this.onReward.AddListener(onReward);
 
 
+        isRewardedVideoRequested = false;
         if (IronSource.Agent.isRewardedVideoAvailable())
             IronSource.Agent.showRewardedVideo();
         else
         {
+            // shown when the video has loaded (RewardedVideoAvailabilityChangedEvent)
+            isRewardedVideoRequested = true;
             IronSource.Agent.setUserId(SystemInfo.deviceUniqueIdentifier);
             IronSource.Agent.init(AppKey, IronSourceAdUnits.REWARDED_VIDEO);
-            IronSource.Agent.showRewardedVideo();
         }
     }
 
@@ -273,6 +276,11 @@ public class ADManager : MonoBehaviour
 
     void RewardedVideoAvailabilityChangedEvent(bool available)
     {
+        if (available && isRewardedVideoRequested)
+        {
+            isRewardedVideoRequested = false;
+            IronSource.Agent.showRewardedVideo();
+        }
     }
 
     void RewardedVideoAdStartedEvent()
